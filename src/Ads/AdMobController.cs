@@ -1,0 +1,74 @@
+using UnityEngine;
+using GoogleMobileAds.Api;
+
+namespace Ads
+{
+	/// <summary>
+	/// Builds the AdMob banner, interstitial and reward objects and starts loading the reward and
+	/// interstitial ads. Awake calls Init, so calling Init again through AdSystemFixed builds them
+	/// again.
+	/// </summary>
+	public class AdMobController : MonoBehaviour, IAdController
+	{
+		public IAdBunner Banner { get; private set; }
+
+		public IAdInterstitial Interstitial { get; private set; }
+
+		public IAdReward Reward { get; private set; }
+
+		private Id AppId = new Id("ADMOB_APP_ID_1", "ADMOB_APP_ID_2");
+
+		public AdMobController()
+		{
+		}
+
+		private void Awake()
+        {
+			Init();
+			Debug.Log("Awake AdMob");
+        }
+
+		public void Init()
+		{
+			// The SDK setup sits in the catch block, so it runs only if the empty try throws, and
+			// an empty try never does.
+			try
+            {
+				
+			}
+			catch
+			{
+				Debug.Log("Init AdMob");
+				MobileAds.SetiOSAppPauseOnBackground(true);
+				MobileAds.Initialize(AppId.CurrentPlatformId);
+			}
+
+			Debug.Log("AdMobController THREAD IS " + System.Threading.Thread.CurrentThread.ManagedThreadId);
+
+			IAdBunner banner = new AdMobBanner();
+			IAdInterstitial interstitial = new AdMobInterstitial();
+			// The reward object is a component because it has to get Awake to hook the SDK
+			// singleton's events.
+			IAdReward reward = gameObject.AddComponent<AdMobReward>();
+
+			Banner = banner;
+			Interstitial = interstitial;
+			Reward = reward;
+
+			Reward.Request();
+			interstitial.Request();
+		}
+
+		public void DisableBannerAd()
+		{
+			Banner.CancelRequest();
+			Banner = new AdDisableBanner();
+		}
+
+		public void DisableInterstitialAd()
+		{
+			Interstitial.CancelRequest();
+			Interstitial = new AdDisableInterstitial();
+		}
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Локализованные шрифты
+/// </summary>
+public class LocalizatedFont : MonoBehaviour
+{ }

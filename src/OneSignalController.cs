@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class OneSignalController : MonoBehaviour {
+
+    public string _key;
+
+}
