@@ -112,7 +112,7 @@ public class GameActions : SceneSingelton<GameActions>
         // Kept so that StartEnemyGoing knows later whether to walk the enemy across.
         _deactivateEnemy = deactivateEnemy;
 
-        _uiController.EyeAnimation();
+        _uiController.EyeAnimation(false);
         _uiController.OnCatSceneStart();
 
         // The enemy is parked and deactivated here. Its walk starts at the player's halfway
@@ -136,7 +136,7 @@ public class GameActions : SceneSingelton<GameActions>
 
     public void UnsleepPlayerSecondRoom()
     {
-        _uiController.EyeAnimation();
+        _uiController.EyeAnimation(false);
         _uiController.OnCatSceneStart();
         SceneSingelton<EnemyController>.Instance.ChangePosition(_enemyStartCrossPointOnSecondUnsleep);
 

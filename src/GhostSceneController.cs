@@ -63,7 +63,7 @@ public class GhostSceneController : AnimatedObject
 
     public void Stop()
     {
-        StartCoroutine(_monoHelper._audioSource.FadeOut());
+        StartCoroutine(AudioFade.FadeOut(_monoHelper._audioSource, 1f));
         foreach (var ghost in _ghosts)
         {
             ghost.StopMotion();

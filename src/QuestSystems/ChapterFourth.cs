@@ -265,7 +265,7 @@ namespace QuestSystems
 
                 // Only one difficulty achievement is granted; any other difficulty level grants
                 // none of the three.
-                if (ComplexityController.Complexity == GameQuality.Easy)
+                if (ComplexityController.Complexity == GameQuality.Normal)
                     AchievementsSystem.Instance.SetCompleted(AchievementID.FirstStep);
                 else
                 {

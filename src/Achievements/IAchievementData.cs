@@ -1,0 +1,13 @@
+namespace Achievements
+{
+    /// <summary>
+    /// Saved with BinarySave, whose binder admits types of this interface's assembly only, so the data types
+    /// live here beside it.
+    /// </summary>
+    public interface IAchievementData
+    {
+        string Id { get; }
+        double Progress { get; }
+        bool Completed { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Ads
+{
+    public interface IAdBunner
+    {
+        void CancelRequest();
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace Ads
+{
+    public interface IAdReward
+    {
+        bool IsLoaded { get; }
+        void Show();
+        void Request(string id = "", Action<bool> loadedCallback = null, Action shownCallback = null, Action closedCallback = null, Action watchedCallback = null);
+        void CancelRequest();
+    }
+}

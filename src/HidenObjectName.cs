@@ -1,0 +1,9 @@
+/// <summary>
+/// Kinds of hiding places; the names are also PlayerPrefs keys.
+/// </summary>
+public enum HidenObjectName
+{
+    Bad,
+    Table,
+    Shelf,
+}

@@ -1,0 +1,14 @@
+// Stand-in for the Breakable Windows asset: breaking the glass stops its collider from blocking.
+using UnityEngine;
+
+public class BreakableWindow : MonoBehaviour
+{
+    public bool isBroken { get; private set; }
+
+    public void breakWindow()
+    {
+        isBroken = true;
+        var glass = GetComponent<Collider>();
+        if (glass != null) glass.enabled = false;
+    }
+}

@@ -1,0 +1,155 @@
+// Stand-in for the Google Mobile Ads Unity plugin (legacy 3.x API), the ad service: no network; a requested ad
+// loads on the next frame, and a shown ad opens, rewards (rewarded video) and closes on the frames after.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace GoogleMobileAds.Api
+{
+    public static class MobileAds
+    {
+        public static void Initialize(string appId) => Debug.Log("MobileAds.Initialize " + appId);
+
+        public static void SetiOSAppPauseOnBackground(bool pause) { }
+    }
+
+    public class AdRequest
+    {
+        public class Builder
+        {
+            private readonly List<string> _testDevices = new List<string>();
+
+            public Builder AddTestDevice(string deviceId)
+            {
+                _testDevices.Add(deviceId);
+                return this;
+            }
+
+            public AdRequest Build() => new AdRequest();
+        }
+    }
+
+    public class AdSize
+    {
+        public int Width { get; }
+        public int Height { get; }
+
+        private AdSize(int width, int height) { Width = width; Height = height; }
+
+        public static readonly AdSize Banner = new AdSize(320, 50);
+        public static readonly AdSize MediumRectangle = new AdSize(300, 250);
+        public static readonly AdSize Leaderboard = new AdSize(728, 90);
+        public static readonly AdSize SmartBanner = new AdSize(-1, -2);
+    }
+
+    public enum AdPosition
+    {
+        Top = 0,
+        Bottom = 1,
+        TopLeft = 2,
+        TopRight = 3,
+        BottomLeft = 4,
+        BottomRight = 5,
+        Center = 6,
+    }
+
+    public class AdFailedToLoadEventArgs : EventArgs
+    {
+        public string Message { get; set; }
+    }
+
+    public class Reward : EventArgs
+    {
+        public string Type { get; set; }
+        public double Amount { get; set; }
+    }
+
+    public class BannerView
+    {
+        public event EventHandler<EventArgs> OnAdLoaded;
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+        public event EventHandler<EventArgs> OnAdOpening;
+        public event EventHandler<EventArgs> OnAdClosed;
+
+        public BannerView(string adUnitId, AdSize adSize, AdPosition position) { Position = position; }
+
+        public AdPosition Position { get; private set; }
+        public bool Visible { get; private set; } = true;
+
+        public void LoadAd(AdRequest request) => FrameLoop.Later(() => OnAdLoaded?.Invoke(this, EventArgs.Empty));
+        public void Show() => Visible = true;
+        public void Hide() => Visible = false;
+        public void Destroy() => Visible = false;
+        public void SetPosition(AdPosition adPosition) => Position = adPosition;
+    }
+
+    public class InterstitialAd
+    {
+        private bool _loaded;
+
+        public event EventHandler<EventArgs> OnAdLoaded;
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+        public event EventHandler<EventArgs> OnAdOpening;
+        public event EventHandler<EventArgs> OnAdClosed;
+
+        public InterstitialAd(string adUnitId) { }
+
+        public void LoadAd(AdRequest request) => FrameLoop.Later(() =>
+        {
+            _loaded = true;
+            OnAdLoaded?.Invoke(this, EventArgs.Empty);
+        });
+
+        public bool IsLoaded() => _loaded;
+
+        public void Show()
+        {
+            if (!_loaded) return;
+            _loaded = false;
+            FrameLoop.Later(() => OnAdOpening?.Invoke(this, EventArgs.Empty));
+            FrameLoop.Later(() => OnAdClosed?.Invoke(this, EventArgs.Empty), 2);
+        }
+
+        public void Destroy() => _loaded = false;
+    }
+
+    public class RewardBasedVideoAd
+    {
+        private static RewardBasedVideoAd _instance;
+        private bool _loaded;
+
+        static RewardBasedVideoAd() => FrameLoop.OnReset += () => _instance = null;
+
+        public static RewardBasedVideoAd Instance => _instance ?? (_instance = new RewardBasedVideoAd());
+
+        public event EventHandler<EventArgs> OnAdLoaded;
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+        public event EventHandler<EventArgs> OnAdOpening;
+        public event EventHandler<EventArgs> OnAdStarted;
+        public event EventHandler<Reward> OnAdRewarded;
+        public event EventHandler<EventArgs> OnAdClosed;
+        public event EventHandler<EventArgs> OnAdLeavingApplication;
+
+        public void LoadAd(AdRequest request, string adUnitId) => FrameLoop.Later(() =>
+        {
+            _loaded = true;
+            OnAdLoaded?.Invoke(this, EventArgs.Empty);
+        });
+
+        public bool IsLoaded() => _loaded;
+
+        /// <summary>The viewer watches to the end: opening, started, rewarded, then closed.</summary>
+        public void Show()
+        {
+            if (!_loaded) return;
+            _loaded = false;
+            FrameLoop.Later(() =>
+            {
+                OnAdOpening?.Invoke(this, EventArgs.Empty);
+                OnAdStarted?.Invoke(this, EventArgs.Empty);
+            });
+            FrameLoop.Later(() => OnAdRewarded?.Invoke(this, new Reward { Type = "reward", Amount = 1 }), 2);
+            FrameLoop.Later(() => OnAdClosed?.Invoke(this, EventArgs.Empty), 3);
+        }
+    }
+}
