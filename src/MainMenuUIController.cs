@@ -60,8 +60,6 @@ public class MainMenuUIController : MonoBehaviour
     {
         ActivateComplexityButtons();
         
-        CrossSceneSingelton<Localization>.Instance.OnChangeLocalization += LocalizationUpdate;
-        
         _startButton.gameObject.AddComponent<UIClickAudio>().AddClip(_buttonClick);
         _optionsButton.gameObject.AddComponent<UIClickAudio>().AddClip(_buttonClick);
         _achivmentsButton.gameObject.AddComponent<UIClickAudio>().AddClip(_buttonClick);
@@ -152,6 +150,7 @@ public class MainMenuUIController : MonoBehaviour
 
     private void OnEnable()
     {
+        CrossSceneSingelton<Localization>.Instance.OnChangeLocalization += LocalizationUpdate;
         CrossSceneSingelton<AudioController>.Instance.PlayMusic(_menuMusic, true, 0.3f);
         _ratePopup.Show();
     }

@@ -9,6 +9,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Build;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -74,64 +75,12 @@ public abstract class GameTest : IDisposable
         ((Action)rerun.CreateDelegate(typeof(Action)))();
     }
 
-    /// <summary>Fills a serialized field, as the scene's data would.</summary>
-    protected static T Set<T>(T target, string field, object value)
+    /// <summary>What the Unity player does with the first scene: the ad system object, then the start point.</summary>
+    protected static void Boot()
     {
-        for (var t = target.GetType(); t != null; t = t.BaseType)
-        {
-            var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f == null) continue;
-            f.SetValue(target, value);
-            return target;
-        }
-        throw new MissingFieldException(target.GetType().Name, field);
+        new GameObject("AdSystemFixed").AddComponent<Ads.AdSystemFixed>();
+        new GameObject("ApplicationStartPoint").AddComponent<ApplicationStartPoint>();
     }
-
-    /// <summary>Reads a field the way a test needs to look inside an object.</summary>
-    protected static TValue Get<TValue>(object target, string field)
-    {
-        for (var t = target.GetType(); t != null; t = t.BaseType)
-        {
-            var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null) return (TValue)f.GetValue(target);
-        }
-        throw new MissingFieldException(target.GetType().Name, field);
-    }
-
-    /// <summary>An inactive root for a scene's objects: Awake runs for all of them once it is activated.</summary>
-    protected static GameObject Root(string name)
-    {
-        var root = new GameObject(name);
-        root.SetActive(false);
-        return root;
-    }
-
-    protected static GameObject Child(GameObject parent, string name, bool active = true)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform, false);
-        if (!active) go.SetActive(false);
-        return go;
-    }
-
-    protected static T Add<T>(GameObject parent, string name, bool active = true) where T : Component =>
-        Child(parent, name, active).AddComponent<T>();
-
-    protected static Button Button(GameObject parent, string name, bool active = true)
-    {
-        var go = Child(parent, name, active);
-        var image = go.AddComponent<Image>();
-        var button = go.AddComponent<Button>();
-        button.targetGraphic = image;
-        return button;
-    }
-
-    protected static Sprite Sprite(string name) => new Sprite { name = name };
-
-    protected static LocalizatedText Text(string english, string russian) => new LocalizatedText(russian, english);
-
-    protected static LocalizatedSprite LocalizedSprite(string name) =>
-        Set(Set(new LocalizatedSprite(), "_imageEn", Sprite(name + "-en")), "_imageRu", Sprite(name + "-ru"));
 
     protected static bool Logged(string text) => FrameLoop.Log.Any(l => l.Contains(text));
 
