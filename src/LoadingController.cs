@@ -3,6 +3,10 @@ using Scene;
 using Scene.UI;
 
 
+/// <summary>
+/// Enabled after the loading screen's Awake, which sets up the fade and the event used here.
+/// </summary>
+[DefaultExecutionOrder(1)]
 public class LoadingController : MonoBehaviour
 {
     [SerializeField]

@@ -2,6 +2,11 @@ using Achievements;
 using System.Collections;
 using UnityEngine;
 
+/// <summary>
+/// Starts before PlayerController, whose Start begins the fear check that reads the player and the enemy set
+/// here.
+/// </summary>
+[DefaultExecutionOrder(-1)]
 public class PlayerFear : MonoBehaviour
 {
     private PlayerController _player;

@@ -4,8 +4,10 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Scene-level hub that routes HUD, task, inventory, note, book, option, effect, game-over and win
-/// screen events to gameplay systems and back.
+/// screen events to gameplay systems and back. It wakes before the other scripts, which reach Instance in
+/// their Awake.
 /// </summary>
+[DefaultExecutionOrder(-1)]
 public class UIController : SceneSingelton<UIController>
 {
     [SerializeField]

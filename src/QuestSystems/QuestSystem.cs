@@ -8,9 +8,10 @@ namespace QuestSystems
 {
     /// <summary>
     /// RequireComponent guarantees that the GetComponent call in Awake finds a
-    /// MidChapterSaveStorage.
+    /// MidChapterSaveStorage. Starts after the other scripts, whose Start sets up what the chapters use.
     /// </summary>
     [RequireComponent(typeof(MidChapterSaveStorage))]
+    [DefaultExecutionOrder(1)]
     public class QuestSystem : SceneSingelton<QuestSystem>
     {
         [SerializeField]

@@ -65,15 +65,7 @@ internal sealed class MenuScene
         Set(resume, "_rewardBtn", Button(resume.gameObject, "Reward"));
         Set(resume, "_cancelBtn", Button(resume.gameObject, "Cancel"));
 
-        Options = Add<OptionsUIController>(canvas, "Options");
-        Set(Options, "_screen", Child(Options.gameObject, "Screen"));
-        foreach (var b in new[] { "_backBtn", "_backBtnFull", "_mainMenuBtn" }) Set(Options, b, Button(Options.gameObject, b));
-        foreach (var i in new[] { "_optionsImage", "_mainMenuImage", "_vibrateImage", "_musicImage", "_effectsImage", "_brightnnesImage", "_sensitivityImage", "_languageImage" })
-            Set(Options, i, Add<Image>(Options.gameObject, i));
-        foreach (var t in new[] { "_vibrateEnable", "_musicVolume", "_effectsVolume" }) Set(Options, t, Add<Toggle>(Options.gameObject, t));
-        Set(Options, "_brightnnesVolume", Slider(Options.gameObject, "Brightness", 0.5f, 2.5f, 1.5f));
-        Set(Options, "_sensitivityVolume", Slider(Options.gameObject, "Sensitivity", 0, 1, 0.5f));
-        Set(Options, "_languageVolume", Slider(Options.gameObject, "Language", 0, 1, 0));
+        Options = OptionsPanel.Fill(canvas);
 
         Progress = Add<Progress>(canvas, "Progress", false);
         Set(Progress, "_exitBtn", Button(Progress.gameObject, "Exit"));
@@ -140,15 +132,6 @@ internal sealed class MenuScene
         Set(LocalizedImage, "_localizatedSprite", LocalizedSprite("logo"));
 
         canvas.SetActive(true);
-    }
-
-    private static Slider Slider(GameObject parent, string name, float min, float max, float value)
-    {
-        var slider = Add<Slider>(parent, name);
-        slider.maxValue = max;
-        slider.minValue = min;
-        slider.value = value;
-        return slider;
     }
 
     private static StateButton State(GameObject go)
@@ -246,4 +229,56 @@ internal static class AchievementsScene
         AchievementID.Survivalism => 60,
         _ => 1,
     };
+}
+
+/// <summary>
+/// The options panel of the menu and of the game level; its controls hold the settings' default values.
+/// </summary>
+internal static class OptionsPanel
+{
+    public static OptionsUIController Fill(GameObject parent)
+    {
+        var options = Add<OptionsUIController>(parent, "Options");
+        Set(options, "_screen", Child(options.gameObject, "Screen"));
+        foreach (var b in new[] { "_backBtn", "_backBtnFull", "_mainMenuBtn" }) Set(options, b, Button(options.gameObject, b));
+        foreach (var i in new[] { "_optionsImage", "_mainMenuImage", "_vibrateImage", "_musicImage", "_effectsImage", "_brightnnesImage", "_sensitivityImage", "_languageImage" })
+            Set(options, i, Add<Image>(options.gameObject, i));
+        foreach (var t in new[] { "_vibrateEnable", "_musicVolume", "_effectsVolume" }) Set(options, t, Add<Toggle>(options.gameObject, t));
+        Set(options, "_brightnnesVolume", Slider(options.gameObject, "Brightness", 0.5f, 2.5f, 1.5f));
+        Set(options, "_sensitivityVolume", Slider(options.gameObject, "Sensitivity", 0, 1, 0.5f));
+        Set(options, "_languageVolume", Slider(options.gameObject, "Language", 0, 1, 0));
+        return options;
+    }
+
+    public static Slider Slider(GameObject parent, string name, float min, float max, float value)
+    {
+        var slider = Add<Slider>(parent, name);
+        slider.maxValue = max;
+        slider.minValue = min;
+        slider.value = value;
+        return slider;
+    }
+}
+
+/// <summary>
+/// The tuning panel SettingsTest with its sliders and their value texts.
+/// </summary>
+internal static class SettingsPanel
+{
+    public static SettingsTest Fill(GameObject parent)
+    {
+        var settings = Add<SettingsTest>(parent, "Settings");
+        settings.shownButton = Button(settings.gameObject, "Show");
+        settings.hideButton = Button(settings.gameObject, "Hide");
+        settings.grannyOffOn = Add<Toggle>(settings.gameObject, "Granny");
+        settings.enableAds = Add<Toggle>(settings.gameObject, "Ads");
+        settings.enableSoundEnemy = Add<Toggle>(settings.gameObject, "EnemySound");
+        settings.options = Child(settings.gameObject, "Options", false);
+        foreach (var name in new[] { "PlayerSpeed", "PlayerInteraction", "LookAroundTime", "PatrollingSpeed", "SpeedToLastPosition", "MoveToPlayerSpeed", "DetectAngle", "DeadDistance", "DistanceDetectWhenPlayerBack", "DistanceDetect", "DistanceDetectNoize", "DetectDelay" })
+        {
+            Set(settings, name, OptionsPanel.Slider(settings.gameObject, name, 0, 200, 0));
+            Set(settings, name + "Value", Add<Text>(settings.gameObject, name + "Value"));
+        }
+        return settings;
+    }
 }

@@ -1,0 +1,71 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using static Build;
+
+/// <summary>
+/// Tests that play in the game level: the app starts, the Loading scene brings the level in, and the player
+/// acts through the game screen's interact button.
+/// </summary>
+public abstract class LevelTest : GameTest
+{
+    internal readonly Level Level = new Level();
+    internal readonly LoadingScene Loading = new LoadingScene();
+
+    protected LevelTest()
+    {
+        Scene("MainMenu", new MenuScene().Fill);
+        Scene("Loading", Loading.Fill);
+        Scene("GameLevel", Level.Fill);
+        Scene("Achievements", AchievementsScene.Fill);
+    }
+
+    /// <summary>Boots to the menu, loads the level through the Loading scene as the menu does, and taps to
+    /// continue.</summary>
+    protected void StartLevel()
+    {
+        Boot();
+        FrameLoop.Run(0.5f);
+        SceneManager.LoadScene("Loading");
+        FrameLoop.Frame();
+        NoErrors();
+        for (int i = 0; i < 300 && !Loading.Continue.gameObject.activeSelf; i++) { FrameLoop.Frame(); NoErrors(); }
+        Loading.Continue.onClick.Invoke();
+        FrameLoop.Run(1f);
+    }
+
+    /// <summary>The wake-up clip's last event, which gives the controls back.</summary>
+    protected void WakeUp()
+    {
+        Level.Player.GetComponent<PlayerAnimationEvent>().PlayerEndWayToTable();
+        FrameLoop.Frame();
+    }
+
+    protected Button InteractButton => Get<Button>(Level.Screen, "_interactButton");
+
+    /// <summary>Stands the player in front of the thing, looking at it.</summary>
+    protected void Face(string name)
+    {
+        var target = Level[name].transform.position;
+        var player = Level.Player.transform;
+        player.rotation = Quaternion.identity;
+        Level.Camera.transform.localRotation = Quaternion.identity;
+        player.position = target - new Vector3(0, 0.6f, 1.2f);
+        FrameLoop.Frame();
+    }
+
+    /// <summary>Looks at the thing and presses the interact button.</summary>
+    protected void Interact(string name)
+    {
+        Face(name);
+        InteractButton.onClick.Invoke();
+        FrameLoop.Run(0.6f);
+    }
+
+    /// <summary>Walks the player into a trigger.</summary>
+    protected void Enter(string name)
+    {
+        Level.Player.transform.position = Level[name].transform.position;
+        FrameLoop.Frames(2);
+    }
+}
