@@ -100,14 +100,15 @@ public class OptionsUIController : MonoBehaviour
 
         _vibrateEnable.isOn = CrossSceneSingelton<VibrateController>.Instance.VibrateEnable;
 
-        // Brightness is reapplied right after reading it back, so the stored value takes effect
-        // even if the slider's value-changed event did not fire.
+        // Brightness and sensitivity are reapplied right after reading them back, so the stored
+        // values take effect even if the slider's value-changed event did not fire.
         _brightnnesVolume.value = CrossSceneSingelton<BrightnessSingelton>.Instance.BrightnessVolume;
         _sensitivityVolume.value = SensitivityController.SensitivityVolume;
         // Slider position 0 means English and any other position means the second language;
         // ChangeLanguage reads it the same way.
         _languageVolume.value = CrossSceneSingelton<Localization>.Instance.English ? 0 : 1;
         CrossSceneSingelton<BrightnessSingelton>.Instance.SetBrightness(_brightnnesVolume.value);
+        SensitivityController.SetSensitivity(_sensitivityVolume.value);
 
         LocalisationUpdate();
     }

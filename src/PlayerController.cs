@@ -216,7 +216,7 @@ public class PlayerController : SceneSingelton<PlayerController>
 
     private void NeedRequired(SpriteAnimationController animationController)
     {
-        if(_playerInteraction.InvolveComponent.InvolveAudio != null)
+        if(_playerInteraction.InvolveComponent.InvolveAudio != null && _playerInteraction.InvolveComponent.InvolveAudio.Audio != null)
         {
             _playerAudioController.Play(_playerInteraction.InvolveComponent.InvolveAudio.Audio);
         }else

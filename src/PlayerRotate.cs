@@ -44,9 +44,10 @@ public class PlayerRotate : MonoBehaviour {
 
         if (_limited)
         {
-            var forwardXZ = Vector3.ProjectOnPlane(transform.forward, _preLimitDirection);
+            var preLimitAngel = Quaternion.LookRotation(_preLimitDirection).eulerAngles.y;
+            var turned = Mathf.Clamp(Mathf.DeltaAngle(preLimitAngel, newRotation.y), -_limitAngels.x, _limitAngels.y);
 
-            newRotation = new Vector3(_originTransform.eulerAngles.x, newRotation.y, 0);
+            newRotation = new Vector3(_originTransform.eulerAngles.x, preLimitAngel + turned, 0);
         }
 
         _originTransform.localEulerAngles = new Vector3(_originTransform.localEulerAngles.x, newRotation.y, newRotation.z);

@@ -287,6 +287,14 @@ namespace UnityEngine
         public static int RoundToInt(float f) => (int)Math.Round(f, MidpointRounding.ToEven);
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
         public static float Clamp01(float value) => Clamp(value, 0, 1);
+
+        public static float DeltaAngle(float current, float target)
+        {
+            var delta = (target - current) % 360f;
+            if (delta > 180f) delta -= 360f;
+            if (delta < -180f) delta += 360f;
+            return delta;
+        }
     }
 
     /// <summary>Seeded again at every FrameLoop.Reset, so a run is repeatable.</summary>

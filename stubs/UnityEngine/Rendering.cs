@@ -76,6 +76,7 @@ namespace UnityEngine
         }
     }
 
+    [RequireComponent(typeof(RectTransform))]
     public class Canvas : Behaviour
     {
         [SerializeField] private float _scaleFactor = 1;

@@ -69,6 +69,7 @@ internal sealed class Level
         BuildEnemy();
         BuildSystems();
         BuildChapters();
+        BuildExtras();
         _root.SetActive(true);
     }
 
@@ -448,6 +449,32 @@ internal sealed class Level
         Set(Quests, "_questTargetText", Text("Find a way out", "Найди выход"));
     }
 
+    /// <summary>Things of the level that no chapter drives: a book, an inscription and a stump.</summary>
+    private void BuildExtras()
+    {
+        var book = Involver<InvolveBook>("Book");
+        var content = Get<global::Book>(book, "_book");
+        Set(content, "_leftPageEn", "Left page");
+        Set(content, "_rightPageEn", "Right page");
+        Set(content, "_leftPageRu", "Левая страница");
+        Set(content, "_rightPageRu", "Правая страница");
+        Set(book, "_involveCallbackDelay", 0.5f);
+        Set(book, "_id", "Book-1");
+        var inscription = Add<Inscription>(_root, "Inscription");
+        inscription.gameObject.AddComponent<SpriteRenderer>();
+        Set(inscription, "_localizatedSprite", LocalizedSprite("inscription"));
+        Objects["Inscription"] = inscription.gameObject;
+        Involver<InvolveStump>("Stump");
+    }
+
+    internal static SpriteAnimationController Necessary(GameObject parent, string name)
+    {
+        var necessary = Add<SpriteAnimationController>(parent, name);
+        necessary.gameObject.AddComponent<Image>();
+        necessary.Animations.Add(new SpriteAnimationController.SpriteAnimation { Frames = { Sprite(name) } });
+        return necessary;
+    }
+
     private void BuildChapterOne(InvolveMainDoor mainDoor, InvolveLock lockPrefab)
     {
         One = Chapter<ChapterOne>("ChapterOne");
@@ -497,7 +524,9 @@ internal sealed class Level
         Set(One, "uiController", Inventory);
         Set(One, "_leaveOffice", Trigger("LeaveOffice", TrackName.Player));
         Set(One, "trigerOpenAndCloseDoor", Child(_root, "OpenAndCloseDoorTrigger"));
-        Set(One, "_officeDoor", Part(officeDoor, officeKey));
+        var officePart = Part(officeDoor, officeKey);
+        officePart.NecessarySprites = Necessary(_prefabs, "OfficeKeyNeeded");
+        Set(One, "_officeDoor", officePart);
         Set(One, "_doorPadLockBronze", Part(padlockDoor, bronzeKey));
         Set(One, "bronzeSimbol", Part(bronzeSymbol));
         Set(One, "_keyBronze", Part(bronzeKey));
@@ -622,9 +651,7 @@ internal sealed class Level
         trapEvent.transform.position = new Vector3(-20, 1, -100);
         var trapSpot = Child(_root, "EnemyTrapSpot").transform;
         trapSpot.position = trapEvent.transform.position;
-        var kerosine = Add<SpriteAnimationController>(_root, "KerosineNecessary");
-        kerosine.gameObject.AddComponent<Image>();
-        kerosine.Animations.Add(new SpriteAnimationController.SpriteAnimation { Frames = { Sprite("kerosine") } });
+        var kerosine = Necessary(_prefabs, "KerosineNeeded");
         Set(Five, "_enemyPointsWhenGelleryOpened", EnemyPoints);
         Set(Five, "_enemyPointsWhenGetTrap", EnemyPoints);
         Set(Five, "_jamDoor", Door("JamDoorFive", false));

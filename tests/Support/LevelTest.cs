@@ -68,4 +68,34 @@ public abstract class LevelTest : GameTest
         Level.Player.transform.position = Level[name].transform.position;
         FrameLoop.Frames(2);
     }
+
+    /// <summary>Marks these chapters as done, so the level starts at the next one.</summary>
+    protected static void Done(params string[] chapters)
+    {
+        foreach (var chapter in chapters) PlayerPrefs.SetString(chapter, "Done");
+    }
+
+    /// <summary>Drags the move joystick by this tilt (full tilt is 1).</summary>
+    protected void Move(float x, float y) =>
+        Level.Joystick.OnDrag(new UnityEngine.EventSystems.PointerEventData { position = (Vector2)Level.Joystick.transform.position + new Vector2(x, y) * Level.Joystick.MovementRange });
+
+    protected void Look(float x, float y) =>
+        Level.Touchpad.OnDrag(new UnityEngine.EventSystems.PointerEventData { delta = new Vector2(x, y) });
+
+    protected bool Holds(string name) =>
+        Level.Inventory.HasItemInInventory(Level[name].GetComponent<PickUpComponent>().Item);
+
+    protected static bool Completed(Achievements.AchievementID id) =>
+        Achievements.AchievementsSystem.Instance.GetAchiementCompletness(id);
+
+    protected static double Progress(Achievements.AchievementID id) =>
+        Achievements.AchievementsSystem.Instance.GetAchiementProgress(id);
+
+    protected bool HasTask(LocalizatedText text) =>
+        Get<System.Collections.Generic.Dictionary<Text, LocalizatedText>>(Level.Tasks, "_questTexts").ContainsValue(text);
+
+    protected LocalizatedText Task(QuestSystems.Quest quest, int index) =>
+        Get<System.Collections.Generic.List<LocalizatedText>>(quest, "_taskTexts")[index];
+
+    protected System.Collections.Generic.List<GameObject> Targets => Level.Quests.CurrentQuest.CurrentFindingObjs;
 }
