@@ -2,8 +2,10 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Real-time countdown kept in PlayerPrefs, so it keeps running while the game is closed.
+/// Real-time countdown kept in PlayerPrefs, so it keeps running while the game is closed. Wakes after the
+/// shop and its items, which subscribe to it and find their timer text in their own Awake.
 /// </summary>
+[DefaultExecutionOrder(1)]
 public class DateTimer : MonoBehaviour
 {
     public bool TimerEnd { get; private set; }

@@ -67,6 +67,7 @@ namespace Ads
 		public void DisableAds()
 		{
 			PlayerPrefs.SetInt("AdsDisabled", 1);
+			_controller.DisableInterstitialAd();
 		}
 	}
 }

@@ -49,6 +49,7 @@ namespace Ads
 		public static void DisableAds()
 		{
 			PlayerPrefs.SetInt("AdsDisabled", 1);
+			_controller.DisableInterstitialAd();
 		}
 	}
 }

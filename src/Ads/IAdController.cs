@@ -6,5 +6,6 @@ namespace Ads
         IAdInterstitial Interstitial { get; }
         IAdReward Reward { get; }
         void Init();
+        void DisableInterstitialAd();
     }
 }

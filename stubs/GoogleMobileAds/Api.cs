@@ -76,16 +76,28 @@ namespace GoogleMobileAds.Api
         public AdPosition Position { get; private set; }
         public bool Visible { get; private set; } = true;
 
-        public void LoadAd(AdRequest request) => FrameLoop.Later(() => OnAdLoaded?.Invoke(this, EventArgs.Empty));
+        private bool _destroyed;
+
+        public void LoadAd(AdRequest request) => FrameLoop.Later(() =>
+        {
+            if (!_destroyed) OnAdLoaded?.Invoke(this, EventArgs.Empty);
+        });
+
         public void Show() => Visible = true;
         public void Hide() => Visible = false;
-        public void Destroy() => Visible = false;
+
+        public void Destroy()
+        {
+            Visible = false;
+            _destroyed = true;
+        }
         public void SetPosition(AdPosition adPosition) => Position = adPosition;
     }
 
     public class InterstitialAd
     {
         private bool _loaded;
+        private bool _destroyed;
 
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
@@ -96,6 +108,7 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request) => FrameLoop.Later(() =>
         {
+            if (_destroyed) return;
             _loaded = true;
             OnAdLoaded?.Invoke(this, EventArgs.Empty);
         });
@@ -110,7 +123,11 @@ namespace GoogleMobileAds.Api
             FrameLoop.Later(() => OnAdClosed?.Invoke(this, EventArgs.Empty), 2);
         }
 
-        public void Destroy() => _loaded = false;
+        public void Destroy()
+        {
+            _loaded = false;
+            _destroyed = true;
+        }
     }
 
     public class RewardBasedVideoAd

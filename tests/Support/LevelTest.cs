@@ -9,12 +9,13 @@ using static Build;
 /// </summary>
 public abstract class LevelTest : GameTest
 {
+    internal readonly MenuScene Menu = new MenuScene();
     internal readonly Level Level = new Level();
     internal readonly LoadingScene Loading = new LoadingScene();
 
     protected LevelTest()
     {
-        Scene("MainMenu", new MenuScene().Fill);
+        Scene("MainMenu", Menu.Fill);
         Scene("Loading", Loading.Fill);
         Scene("GameLevel", Level.Fill);
         Scene("Achievements", AchievementsScene.Fill);

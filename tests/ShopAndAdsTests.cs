@@ -1,0 +1,159 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using Ads;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using UnityEngine.UI;
+using Xunit;
+using static Build;
+
+public class ShopAndAdsTests : LevelTest
+{
+    private void StartMenu()
+    {
+        Boot();
+        FrameLoop.Run(0.5f);
+    }
+
+    private static bool Shown(ShopItem item, string button) => Get<Button>(item, button).gameObject.activeSelf;
+
+    [Fact]
+    public void ThreeWatchedAdsUnlockASkinLockTheOthersForADayAndTheLevelWearsIt()
+    {
+        StartMenu();
+        Get<Button>(Menu.Menu, "_shopBtn").onClick.Invoke();
+        Assert.True(Menu.Shop.gameObject.activeSelf);
+        var (one, two) = (Menu.Items[0], Menu.Items[1]);
+        Assert.True(two.AdUnlocker.gameObject.activeSelf);
+
+        for (int i = 0; i < 3; i++)
+        {
+            two.AdUnlocker.GetComponent<Button>().onClick.Invoke();
+            FrameLoop.Frames(6);
+        }
+
+        Assert.True(two.Info.Purchased);
+        Assert.True(Shown(two, "_usedBtn"));
+        Assert.False(two.AdUnlocker.gameObject.activeSelf);
+        Assert.True(Shown(one, "_timerBtn"));
+        Assert.StartsWith("23:59:", Get<Button>(one, "_timerBtn").GetComponentInChildren<Text>().text);
+        Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "GameData", "SkinTwo.dat")));
+
+        NewStart();
+        StartLevel();
+        Assert.Equal("SkinTwo(Clone)", Level.Skins.transform.GetChild(0).name);
+        NoErrors();
+    }
+
+    [Fact]
+    public void SelectingAnOwnedSkinUsesItAndTheOtherStopsBeingUsed()
+    {
+        StartMenu();
+        Get<Button>(Menu.Menu, "_shopBtn").onClick.Invoke();
+        var (one, two) = (Menu.Items[0], Menu.Items[1]);
+        one.OnPurchased();
+        two.OnPurchased();
+        Assert.False(one.Info.IsUse);
+        Assert.True(Shown(one, "_selectBtn"));
+
+        Get<Button>(one, "_selectBtn").onClick.Invoke();
+
+        Assert.True(one.Info.IsUse);
+        Assert.False(two.Info.IsUse);
+        Assert.True(Shown(one, "_usedBtn"));
+        Assert.True(Shown(two, "_selectBtn"));
+        Assert.False(ItemDataController.GetItemInfo(ItemId.SkinTwo).IsUse);
+    }
+
+    [Fact]
+    public void AdCallbacksReachTheCallerOnTheMainThreadInOrder()
+    {
+        StartMenu();
+        var thread = Thread.CurrentThread.ManagedThreadId;
+        var seen = new List<string>();
+        void Note(string what) => seen.Add(what + (Thread.CurrentThread.ManagedThreadId == thread ? "" : " elsewhere"));
+
+        AdsSystem.Reward.Request(string.Empty, loaded => { Note("loaded " + loaded); AdsSystem.Reward.Show(); }, () => Note("shown"), () => Note("closed"), () => Note("watched"));
+        FrameLoop.Frames(5);
+        Assert.Equal(new[] { "loaded True", "shown", "watched" }, seen);
+        Assert.True(AdsSystem.Reward.IsLoaded);
+
+        seen.Clear();
+        AdsSystem.Interstitial.Request(InterstitialIds.GameDoneID, loaded => { Note("loaded " + loaded); AdsSystem.Interstitial.Show(); }, () => Note("shown"), () => Note("closed"));
+        FrameLoop.Frames(4);
+        Assert.Equal(new[] { "loaded True", "shown", "closed" }, seen);
+
+        seen.Clear();
+        var banner = (AdMobBanner)FindAdSystem().Banner;
+        banner.Request(string.Empty, BannerSize.SMART_BANNER, BannerPosition.BOTTOM, loaded => Note("banner " + loaded));
+        FrameLoop.Frames(2);
+        Assert.True(banner.IsLoaded);
+        Assert.Equal(new[] { "banner True" }, seen);
+    }
+
+    private static AdSystemFixed FindAdSystem() => Object.FindObjectOfType<AdSystemFixed>();
+
+    [Fact]
+    public void NoAdsIsUnpaidHereSoNothingUnlocks()
+    {
+        StartMenu();
+        Menu.OpenNoAds.GetComponent<Button>().onClick.Invoke();
+        Assert.True(Menu.NoAds.gameObject.activeSelf);
+
+        Menu.DisableAds.GetComponent<Button>().onClick.Invoke();
+        FrameLoop.Frames(2);
+
+        Assert.True(Logged("OnPurchaseFailed: FAIL. Product: '09922'"));
+        Assert.False(AdsSystem.AdsDisabled);
+        Assert.False(ComplexityController.HardUnlocked);
+        Assert.True(Menu.OpenNoAds != null);
+    }
+
+    [Fact]
+    public void AnApprovedNoAdsPurchaseUnlocksEverythingAndStopsInterstitialsForGood()
+    {
+        StartMenu();
+        Menu.OpenNoAds.GetComponent<Button>().onClick.Invoke();
+        UnityPurchasing.ApproveNextPurchase();
+        Menu.DisableAds.GetComponent<Button>().onClick.Invoke();
+        FrameLoop.Frames(2);
+
+        Assert.True(AdsSystem.AdsDisabled);
+        Assert.True(ComplexityController.HardUnlocked && ComplexityController.InsaneUnlocked);
+        Assert.True(Get<Button>(Menu.Menu, "_hardButton").enabled);
+        Assert.True(Menu.OpenNoAds == null);
+        Assert.False(Menu.NoAds.gameObject.activeSelf);
+        AssertNoInterstitial();
+        Assert.True(AdsSystem.Reward.IsLoaded);
+
+        NewStart();
+        StartMenu();
+        AssertNoInterstitial();
+        NoErrors();
+    }
+
+    private static void AssertNoInterstitial()
+    {
+        var loaded = false;
+        AdsSystem.Interstitial.Request(InterstitialIds.ChapterDoneI, result => loaded = result);
+        AdsSystem.Interstitial.Show();
+        FrameLoop.Frames(3);
+        Assert.False(loaded);
+    }
+
+    [Fact]
+    public void RestoringPurchasesRunsOnIPhoneOnly()
+    {
+        Application.platform = RuntimePlatform.IPhonePlayer;
+        StartMenu();
+        Menu.OpenNoAds.GetComponent<Button>().onClick.Invoke();
+        Get<Button>(Menu.NoAds, "_restoreBtn").onClick.Invoke();
+        FrameLoop.Frames(2);
+        Assert.True(Logged("RestorePurchases started"));
+
+        Application.platform = RuntimePlatform.Android;
+        Purchasing.Instance.RestorePurchases();
+        Assert.True(Logged("RestorePurchases FAIL. Not supported on this platform. Current = Android"));
+    }
+}
