@@ -191,6 +191,9 @@ internal sealed class MenuScene
 /// </summary>
 internal static class AchievementsScene
 {
+    /// <summary>The list panel of the scene loaded last.</summary>
+    public static AchievementUI UI;
+
     public static void Fill()
     {
         var root = Root("Achievements");
@@ -205,14 +208,14 @@ internal static class AchievementsScene
             Set(achievement, "_completeProgress", Progress(id));
         }
 
-        var prefab = Child(root, "ItemPrefab", false);
+        var prefab = Child(Child(root, "Prefabs", false), "ItemPrefab");
         var row = prefab.AddComponent<AchievemenItem>();
         Set(row, "_icon", Add<Image>(prefab, "Icon"));
         Set(row, "_progrees", Add<Slider>(prefab, "Progress"));
         Set(row, "_description", Add<Text>(prefab, "Description"));
         Set(row, "_name", Add<Text>(prefab, "Name"));
 
-        var ui = Add<AchievementUI>(root, "AchievementUI");
+        var ui = UI = Add<AchievementUI>(root, "AchievementUI");
         Set(ui, "_achievementsItemPrefab", prefab);
         Set(ui, "_content", Child(ui.gameObject, "Content").transform);
         Set(ui, "_hideBtn", Button(ui.gameObject, "Hide"));
