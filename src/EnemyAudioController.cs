@@ -45,6 +45,7 @@ public class EnemyAudioController : MonoBehaviour
     IEnumerator _playedCorutine;
     public void PatrollingVoice()
     {
+        Play(_patrollingVoices);
     }
     public void GetOutPlayer()
     {
@@ -94,6 +95,7 @@ public class EnemyAudioController : MonoBehaviour
     }
     public void LostPlayerVoice()
     {
+        Play(_lostPlayerVoices);
     }
     public void HitTrapVoice()
     {

@@ -113,14 +113,21 @@ public class PlayerAudioController : MonoBehaviour
             StopCoroutine(breatDelay);
     }
 
+    /// <summary>
+    /// Fear plays the near-enemy sound on the second source and fades the near-enemy music in.
+    /// </summary>
     public void PlayFear()
     {
-
+        _audioSource2.clip = _nearEnemySound;
+        _audioSource2.loop = true;
+        _audioSource2.Play();
+        PlayMusicFaded(_nearEnemyMusic);
     }
 
     public void StopFear()
     {
-
+        _audioSource2.Stop();
+        StopMusicFaded();
     }
 
     public void PlayMusicFaded(AudioClip audioClip, float speed = 1f, float volume = 1)

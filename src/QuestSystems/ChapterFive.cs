@@ -130,7 +130,7 @@ namespace QuestSystems
         public override void Starting()
         {
             SceneSingelton<EnemyController>.Instance.ChangeWayPoints(_getEnemyPoints(_enemyDefauldPointParent), true);
-            if (SceneSingelton<PlayerController>.Instance.PlayerFear.IsFearActivated)
+            if (!SceneSingelton<PlayerController>.Instance.PlayerFear.IsFearActivated)
                 SceneSingelton<PlayerController>.Instance.PlayerFear.StartCheckFear();
 
             _removeMainDoorLock.Init();

@@ -118,7 +118,7 @@ namespace QuestSystems
         {
             // The second argument is passed as true every time routes change in these chapters.
             SceneSingelton<EnemyController>.Instance.ChangeWayPoints(_getEnemyPoints(_enemyDefauldPointParent), true);
-            if (SceneSingelton<PlayerController>.Instance.PlayerFear.IsFearActivated)
+            if (!SceneSingelton<PlayerController>.Instance.PlayerFear.IsFearActivated)
             {
                 SceneSingelton<PlayerController>.Instance.PlayerFear.StartCheckFear();
             }

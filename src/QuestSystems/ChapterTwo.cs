@@ -155,7 +155,7 @@ namespace QuestSystems
 
         public override void Starting()
         {
-            if (SceneSingelton<PlayerController>.Instance.PlayerFear.IsFearActivated)
+            if (!SceneSingelton<PlayerController>.Instance.PlayerFear.IsFearActivated)
             {
                 SceneSingelton<PlayerController>.Instance.PlayerFear.StartCheckFear();
             }

@@ -8,6 +8,11 @@ namespace GoogleMobileAds.Api
 {
     public static class MobileAds
     {
+        static MobileAds() => FrameLoop.OnReset += () => NoFill = false;
+
+        /// <summary>For tests only: the network has no ad to give, so every load fails.</summary>
+        public static bool NoFill { get; set; }
+
         public static void Initialize(string appId) => Debug.Log("MobileAds.Initialize " + appId);
 
         public static void SetiOSAppPauseOnBackground(bool pause) { }
@@ -149,6 +154,11 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request, string adUnitId) => FrameLoop.Later(() =>
         {
+            if (MobileAds.NoFill)
+            {
+                OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" });
+                return;
+            }
             _loaded = true;
             OnAdLoaded?.Invoke(this, EventArgs.Empty);
         });

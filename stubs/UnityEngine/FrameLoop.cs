@@ -161,6 +161,13 @@ namespace UnityEngine
             }
         }
 
+        internal static void Replace(Component old, Component replacement)
+        {
+            var at = _components.IndexOf(old);
+            if (at >= 0) _components[at] = replacement;
+            old.destroyed = true;
+        }
+
         private static readonly Dictionary<Type, int> _orders = new Dictionary<Type, int>();
 
         private static int Order(Type type)

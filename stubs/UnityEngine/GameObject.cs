@@ -26,6 +26,7 @@ namespace UnityEngine
             t.owner = this;
             components.Add(t);
             FrameLoop.Register(this);
+            FrameLoop.Register(t);
         }
 
         public GameObject(string name, params Type[] components) : this(name)

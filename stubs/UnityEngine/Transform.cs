@@ -125,6 +125,7 @@ namespace UnityEngine
                 rect.children.Add(child);
             }
             go.components[0] = rect;
+            FrameLoop.Replace(old, rect);
             return rect;
         }
     }

@@ -106,7 +106,7 @@ internal sealed class Level
 
     private InvolveDoor Door(string name, bool withLock = true)
     {
-        var go = Thing(name, new Vector3(1.2f, 2, 0.2f));
+        var go = Thing(name, new Vector3(1.2f, 3, 0.2f));
         var door = go.AddComponent<InvolveDoor>();
         go.GetComponent<Animation>().clip = new AnimationClip { name = name + "Open" };
         if (withLock)
@@ -175,7 +175,7 @@ internal sealed class Level
         var go = Child(_root, "Player");
         go.tag = "Player";
         go.layer = PlayerLayer;
-        go.transform.position = new Vector3(0, 1, 0);
+        go.transform.position = new Vector3(0, 1, 40);
         Player = go.AddComponent<PlayerController>();
         var character = go.GetComponent<CharacterController>();
         character.radius = 0.3f;
@@ -393,7 +393,7 @@ internal sealed class Level
         foreach (var p in new[] { "_enemyEndCrossPoint", "_enemyStartCrossPoint", "_enemyStartCrossPointOnSecondUnsleep", "_enemyEndPoint", "_playerMainHolePoint" })
         {
             var point = Child(systems, p).transform;
-            point.position = p == "_playerMainHolePoint" ? new Vector3(0, 1, 0) : new Vector3(0, 1, -90);
+            point.position = p == "_playerMainHolePoint" ? new Vector3(0, 1, 40) : new Vector3(0, 1, -90);
             Set(Actions, p, point);
         }
         systems.AddComponent<SecondSight>();
@@ -465,6 +465,17 @@ internal sealed class Level
         Set(inscription, "_localizatedSprite", LocalizedSprite("inscription"));
         Objects["Inscription"] = inscription.gameObject;
         Involver<InvolveStump>("Stump");
+        var shelf = Thing("Shelf", new Vector3(1, 2, 1));
+        shelf.AddComponent<Animator>();
+        var hide = shelf.AddComponent<HideComponent>();
+        Set(hide, "_hideInPoint", Child(shelf, "HideIn").transform);
+        Set(hide, "_HideOutPoint", Child(shelf, "HideOut").transform);
+        hide.HideOutPoint.localPosition = new Vector3(0, -0.6f, -1.5f);
+        Set(hide, "_hidenName", HidenObjectName.Shelf);
+        var wall = Child(_root, "Wall");
+        wall.AddComponent<BoxCollider>().size = new Vector3(6, 4, 0.5f);
+        wall.transform.position = new Vector3(0, 1, -50);
+        Objects["Wall"] = wall;
     }
 
     internal static SpriteAnimationController Necessary(GameObject parent, string name)
