@@ -175,11 +175,6 @@ public class PlayingTests : LevelTest
         NoErrors();
     }
 
-    private void EnterCode(string code)
-    {
-        foreach (var digit in code) Interact("Key" + digit);
-    }
-
     [Fact]
     public void TheCodeFromTheNoteOpensTheCodeLockAndAWrongCodeDoesNot()
     {

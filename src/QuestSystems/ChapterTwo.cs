@@ -189,6 +189,7 @@ namespace QuestSystems
             _keyCode1.Activate();
             _keyCode2.Activate();
             _fullKeyCodeDoor.Activate();
+            _removeMainDoorLock.Activate();
             // Activate runs twice on the green door key; the second call shows the key again and
             // toggles the door again only if it is open.
             _keyMapGreenDoor.Activate();

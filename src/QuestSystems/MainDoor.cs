@@ -26,11 +26,13 @@ namespace QuestSystems
         public override void Init()
         {
             PickUp.Init();
+            _lockIdentificator = _mainDoor.AddLock(InvolveLock, PickUp.Item);
         }
 
         public override void Activate()
         {
             PickUp.Activate();
+            _mainDoor.ActivateLock(_lockIdentificator);
         }
 
         public void RemoveLock(Item item)

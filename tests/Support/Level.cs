@@ -70,6 +70,7 @@ internal sealed class Level
         BuildSystems();
         BuildChapters();
         BuildExtras();
+        BuildScares();
         _root.SetActive(true);
     }
 
@@ -478,6 +479,81 @@ internal sealed class Level
         Objects["Wall"] = wall;
     }
 
+    private T TriggerObject<T>(string name) where T : Component
+    {
+        var go = Child(_root, name);
+        go.transform.position = NextSpot();
+        go.layer = IgnoreRaycast;
+        var box = go.AddComponent<BoxCollider>();
+        box.size = new Vector3(2, 3, 2);
+        box.isTrigger = true;
+        go.AddComponent<AudioSource>();
+        Objects[name] = go;
+        return go.AddComponent<T>();
+    }
+
+    private static Renderer Painted(GameObject go)
+    {
+        var renderer = go.AddComponent<Renderer>();
+        renderer.sharedMaterial = new Material { name = go.name };
+        return renderer;
+    }
+
+    /// <summary>The scare scenes the player walks into, and the small moving things of the level.</summary>
+    private void BuildScares()
+    {
+        var scene = Child(_root, "GhostScene");
+        scene.AddComponent<AudioSource>();
+        var ghostScene = scene.AddComponent<GhostSceneController>();
+        Set(ghostScene, "_audioClips", new[] { Clip("ghostScream") });
+        var ghostObject = Child(scene, "Ghost");
+        ghostObject.AddComponent<Animator>();
+        Painted(ghostObject);
+        Set(ghostObject.AddComponent<ShaderAlphaFadeing>(), "propertyName", "_Color");
+        var ghost = ghostObject.AddComponent<Ghost>();
+        Set(ghost, "_animationStateName", "Fly");
+        Set(ghost, "_motionDelayTime", 0.2f);
+        Objects["Ghost"] = ghostObject;
+        Objects["GhostScene"] = scene;
+
+        Set(TriggerObject<ActivationGhostTrigger>("GhostTrigger"), "_ghostSceneController", ghostScene);
+        var scare = TriggerObject<TriggerHide>("ScareTrigger");
+        Set(scare, "_audioClip", Clip("doorSlam"));
+        Set(scare, "_door", Door("ScareDoor", false));
+        Set(scare, "_ghostScene", ghostScene);
+        Set(scare, "_target", Objects["ScareDoor"]);
+        var lightOff = TriggerObject<LightOffDorClose>("LightOffTrigger");
+        Set(lightOff, "_audioClip", Clip("click"));
+        Set(lightOff, "_light", Add<Image>(_root, "Flash", false));
+        Set(lightOff, "_door", Door("LightOffDoor", false));
+        var opener = TriggerObject<TriggerOpenDoor>("OpenDoorTrigger");
+        Set(opener, "_involveComponent", Door("TriggeredDoor", false));
+        TriggerObject<MusicTrigger>("MusicTrigger")._music = Clip("cellarMusic");
+        Set(TriggerObject<AudioTrigger>("AudioTrigger"), "_audioClip", Clip("creak"));
+
+        var roach = Add<Tarakan>(_root, "Tarakan");
+        roach.gameObject.AddComponent<AudioSource>();
+        Set(roach, "_movement", Add<Animator>(roach.gameObject, "Movement"));
+        Set(roach, "_tarakan", roach.gameObject.AddComponent<Animator>());
+        Set(roach, "_smashs", new[] { Clip("smash") });
+        Objects["Tarakan"] = roach.gameObject;
+        var rotator = Add<ObjectRotator>(_root, "Fan");
+        Set(rotator, "_randomizeStartRotation", false);
+        Set(rotator, "_rotationSpeed", 9f);
+        Set(rotator, "_y", true);
+        Objects["Fan"] = rotator.gameObject;
+        Objects["Fly"] = Add<Random2DMovement>(_root, "Fly").gameObject;
+        var glow = Child(_root, "Glow");
+        Painted(glow);
+        glow.AddComponent<ShaderAnimationAlpha>();
+        Objects["Glow"] = glow;
+        var pulse = Child(_root, "Pulse");
+        Painted(pulse);
+        Set(pulse.AddComponent<ShaderAnimationValue>(), "propertyName", "_Power");
+        Set(pulse.GetComponent<ShaderAnimationValue>(), "floatValues", new[] { 0f, 1f });
+        Objects["Pulse"] = pulse;
+    }
+
     internal static SpriteAnimationController Necessary(GameObject parent, string name)
     {
         var necessary = Add<SpriteAnimationController>(parent, name);
@@ -667,7 +743,7 @@ internal sealed class Level
         Set(Five, "_enemyPointsWhenGetTrap", EnemyPoints);
         Set(Five, "_jamDoor", Door("JamDoorFive", false));
         Set(Five, "_redKeyDoor", redDoor);
-        Set(Five, "finalLock", Child(_root, "FinalLock"));
+        Set(Five, "finalLock", Objects["FinalLock"] = Child(_root, "FinalLock"));
         Set(Five, "_silverMainLock", Lock("SilverMainLock", Objects["SilverSymbol"].GetComponent<PickUpComponent>()));
         Set(Five, "_goldMainLock", Lock("GoldMainLock", golden));
         Set(Five, "_fireExtinguisher", Part(extinguisher));

@@ -99,4 +99,17 @@ public abstract class LevelTest : GameTest
         Get<System.Collections.Generic.List<LocalizatedText>>(quest, "_taskTexts")[index];
 
     protected System.Collections.Generic.List<GameObject> Targets => Level.Quests.CurrentQuest.CurrentFindingObjs;
+
+    protected bool HasTask(QuestSystems.Quest quest, int index) => HasTask(Task(quest, index));
+
+    protected void AssertTargets(params string[] names) =>
+        Xunit.Assert.Equal(names, System.Linq.Enumerable.Select(Targets, t => t.name));
+
+    /// <summary>Types the code on the keypad, one key after another.</summary>
+    protected void EnterCode(string code)
+    {
+        foreach (var digit in code) Interact("Key" + digit);
+    }
+
+    protected void CloseDiary() => Get<Button>(Level.Tasks, "_backButton").onClick.Invoke();
 }
