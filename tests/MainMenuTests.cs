@@ -145,6 +145,7 @@ public class MainMenuTests : GameTest
     public void OptionsReachTheirTargetsAndComeBackAtTheNextStart()
     {
         StartApp();
+        Assert.Equal(0, Mixer("_musicMixer", "MusicVolume"));
         Get<UnityEngine.UI.Toggle>(_menu.Options, "_musicVolume").isOn = false;
         Get<UnityEngine.UI.Toggle>(_menu.Options, "_effectsVolume").isOn = false;
         Get<UnityEngine.UI.Toggle>(_menu.Options, "_vibrateEnable").isOn = false;

@@ -10,10 +10,8 @@ namespace UnityEngine
         OSXEditor = 0,
         OSXPlayer = 1,
         WindowsPlayer = 2,
-        WindowsEditor = 7,
         IPhonePlayer = 8,
         Android = 11,
-        LinuxPlayer = 13,
     }
 
     public enum SystemLanguage
@@ -56,7 +54,6 @@ namespace UnityEngine
         public static bool HasKey(string key) => _values.ContainsKey(key);
         public static void DeleteKey(string key) => _values.Remove(key);
         public static void DeleteAll() => _values.Clear();
-        public static void Save() { }
 
         public static int GetInt(string key, int defaultValue = 0) => _values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0) => _values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;

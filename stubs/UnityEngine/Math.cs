@@ -225,10 +225,8 @@ namespace UnityEngine
         public float a;
 
         public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-        public Color(float r, float g, float b) : this(r, g, b, 1) { }
 
         public static Color white => new Color(1, 1, 1, 1);
-        public static Color black => new Color(0, 0, 0, 1);
         public static bool operator ==(Color x, Color y) => x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a;
         public static bool operator !=(Color x, Color y) => !(x == y);
         public override string ToString() => $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";

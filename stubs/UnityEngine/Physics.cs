@@ -74,7 +74,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point { get; internal set; }
-        public float distance { get; internal set; }
         public Collider collider { get; internal set; }
         public Transform transform => collider != null ? collider.transform : null;
     }
@@ -100,7 +99,7 @@ namespace UnityEngine
                 if (Inside(origin, min, max)) continue;
                 if (!Slab(origin, dir, min, max, out var t) || t > maxDistance || t >= best) continue;
                 best = t;
-                hitInfo = new RaycastHit { point = origin + dir * t, distance = t, collider = collider };
+                hitInfo = new RaycastHit { point = origin + dir * t, collider = collider };
             }
             return best < float.MaxValue;
         }

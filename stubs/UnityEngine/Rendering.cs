@@ -40,8 +40,6 @@ namespace UnityEngine
     {
         [SerializeField] private float _fieldOfView = 60;
 
-        public float fieldOfView { get => _fieldOfView; set => _fieldOfView = value; }
-
         /// <summary>The first enabled camera tagged MainCamera.</summary>
         public static Camera main
         {
@@ -100,7 +98,6 @@ namespace UnityEngine
         public float speed { get; set; } = 1;
 
         public void SetTrigger(string name) => _triggers.Add(name);
-        public void ResetTrigger(string name) => _triggers.Remove(name);
         public void SetBool(string name, bool value) => _bools[name] = value;
         public bool GetBool(string name) => _triggers.Contains(name) || (_bools.TryGetValue(name, out var b) && b);
     }

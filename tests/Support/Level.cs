@@ -140,6 +140,18 @@ internal sealed class Level
         return lockComponent;
     }
 
+    private HideComponent HidingPlace(string name, HidenObjectName kind, Vector3 size)
+    {
+        var go = Thing(name, size);
+        go.AddComponent<Animator>();
+        var hide = go.AddComponent<HideComponent>();
+        Set(hide, "_hideInPoint", Child(go, "HideIn").transform);
+        Set(hide, "_HideOutPoint", Child(go, "HideOut").transform);
+        hide.HideOutPoint.localPosition = new Vector3(0, -0.6f, -1.5f);
+        Set(hide, "_hidenName", kind);
+        return hide;
+    }
+
     private EventTrigger Trigger(string name, TrackName track)
     {
         var go = Child(_root, name);
@@ -466,13 +478,7 @@ internal sealed class Level
         Set(inscription, "_localizatedSprite", LocalizedSprite("inscription"));
         Objects["Inscription"] = inscription.gameObject;
         Involver<InvolveStump>("Stump");
-        var shelf = Thing("Shelf", new Vector3(1, 2, 1));
-        shelf.AddComponent<Animator>();
-        var hide = shelf.AddComponent<HideComponent>();
-        Set(hide, "_hideInPoint", Child(shelf, "HideIn").transform);
-        Set(hide, "_HideOutPoint", Child(shelf, "HideOut").transform);
-        hide.HideOutPoint.localPosition = new Vector3(0, -0.6f, -1.5f);
-        Set(hide, "_hidenName", HidenObjectName.Shelf);
+        HidingPlace("Shelf", HidenObjectName.Shelf, new Vector3(1, 2, 1));
         var wall = Child(_root, "Wall");
         wall.AddComponent<BoxCollider>().size = new Vector3(6, 4, 0.5f);
         wall.transform.position = new Vector3(0, 1, -50);
@@ -636,13 +642,7 @@ internal sealed class Level
         var fullCode = Pick("FullCode");
         var codeDoor = Door("CodeDoorTwo");
         var symbol = Pick("SymbolTwo");
-        var bed = Thing("Bed", new Vector3(2, 1, 1));
-        bed.AddComponent<Animator>();
-        var hide = bed.AddComponent<HideComponent>();
-        Set(hide, "_hideInPoint", Child(bed, "HideIn").transform);
-        Set(hide, "_HideOutPoint", Child(bed, "HideOut").transform);
-        hide.HideOutPoint.localPosition = new Vector3(0, -0.6f, -1.5f);
-        Set(hide, "_hidenName", HidenObjectName.Bad);
+        var hide = HidingPlace("Bed", HidenObjectName.Bad, new Vector3(2, 1, 1));
         Set(Two, "_enemyPointsWhenGreenDoorUnLocked", EnemyPoints);
         Set(Two, "_enemyPointsWhenGoldKeyPickUp", EnemyPoints);
         Set(Two, "_enemyPointsWhenPlayerHide", EnemyPoints);
