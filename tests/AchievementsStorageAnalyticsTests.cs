@@ -20,12 +20,6 @@ public class AchievementsStorageAnalyticsTests : GameTest
         Scene("Achievements", AchievementsScene.Fill);
     }
 
-    private void StartMenu()
-    {
-        Boot();
-        FrameLoop.Run(0.5f);
-    }
-
     private static AchievemenItem Row(AchievementID id) =>
         AchievementsScene.UI.GetComponentsInChildren<AchievemenItem>(true)
             .Single(r => r.AchievementAbout.IdIos == id.ToString());

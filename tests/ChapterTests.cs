@@ -9,7 +9,6 @@ using static Build;
 public class ChapterTests : LevelTest
 {
     private InvolveMainDoor MainDoor => Level["MainDoor"].GetComponent<InvolveMainDoor>();
-    private static bool Loaded(string scene) => UnityEngine.SceneManagement.SceneManager.GetSceneByName(scene).isLoaded;
 
     private void ReadTheCodeAndEnterIt()
     {
@@ -261,7 +260,7 @@ public class ChapterTests : LevelTest
         AssertTargets("Glass");
         Interact("Hammer");
         Interact("Glass");
-        Assert.True(Level["Glass"].GetComponent<BreakableWindow>().isBroken);
+        Assert.False(Level["Glass"].GetComponent<Collider>().enabled);
         Interact("GoldenSymbol");
         Assert.True(HasTask(Level.Five, 7));
         Assert.True(Level["Window"].activeSelf);

@@ -15,13 +15,6 @@ public class EnemyTests : LevelTest
     private Animator EnemyAnimator => Level.Enemy.GetComponent<Animator>();
     private AudioSource EnemyVoice => Level.Enemy.GetComponent<AudioSource>();
 
-    private void StartChapterThree()
-    {
-        Done("ChapterOne", "ChapterTwo");
-        StartLevel();
-        WakeUp();
-    }
-
     /// <summary>Puts the enemy here, looking the given way.</summary>
     private void PlaceEnemy(Vector3 position, Vector3 looking)
     {
@@ -232,7 +225,7 @@ public class EnemyTests : LevelTest
         ChapterRestart.onClick.Invoke();
         FrameLoop.Frame();
 
-        Assert.True(UnityEngine.SceneManagement.SceneManager.GetSceneByName("Loading").isLoaded);
+        Assert.True(Loaded("Loading"));
         Assert.True(Logged("AppsFlyer.trackEvent Use - Free CheckPoint Restart"));
     }
 }

@@ -14,19 +14,11 @@ public class MainMenuTests : GameTest
         Scene("Achievements", AchievementsScene.Fill);
     }
 
-    private void StartApp()
-    {
-        Boot();
-        FrameLoop.Run(0.5f);
-    }
-
-    private static bool Loaded(string scene) => SceneManager.GetSceneByName(scene).isLoaded;
-
     [Fact]
     public void NewGamePlaysTheStoryOnceAndLoadsTheLoadingScene()
     {
         PlayerPrefs.SetString("ChapterTwo", "Done");
-        StartApp();
+        StartMenu();
 
         Get<UnityEngine.UI.Button>(_menu.Menu, "_startButton").onClick.Invoke();
         Assert.True(_menu.Progress.gameObject.activeSelf);
@@ -52,7 +44,7 @@ public class MainMenuTests : GameTest
     public void AReachedChapterStartsAfterItsRewardedAd()
     {
         PlayerPrefs.SetString("ReachedChapterOneNormal", "Yes");
-        StartApp();
+        StartMenu();
 
         _menu.Progress.Show();
         Assert.True(Shown(_menu.ChapterTwo, "_activeBtn"));
@@ -74,7 +66,7 @@ public class MainMenuTests : GameTest
     public void ChapterOneStartsWithoutAnAd()
     {
         PlayerPrefs.SetString("ChapterOne", "Done");
-        StartApp();
+        StartMenu();
         _menu.Progress.Show();
 
         Get<UnityEngine.UI.Button>(_menu.ChapterOne.StateButton, "_activeBtn").onClick.Invoke();
@@ -96,7 +88,7 @@ public class MainMenuTests : GameTest
     [Fact]
     public void ALockedDifficultyOffersItsPurchase()
     {
-        StartApp();
+        StartMenu();
 
         Assert.False(MenuButton(_menu.Menu, "_hardButton").enabled);
         var buyHard = MenuButton(_menu.Menu, "_hardButtonBuy");
@@ -117,7 +109,7 @@ public class MainMenuTests : GameTest
     public void AnUnlockedDifficultyIsChosenAndHighlighted()
     {
         ComplexityController.HardUnlocked = true;
-        StartApp();
+        StartMenu();
 
         var hard = MenuButton(_menu.Menu, "_hardButton");
         Assert.True(hard.enabled);
@@ -144,7 +136,7 @@ public class MainMenuTests : GameTest
     [Fact]
     public void OptionsReachTheirTargetsAndComeBackAtTheNextStart()
     {
-        StartApp();
+        StartMenu();
         Assert.Equal(0, Mixer("_musicMixer", "MusicVolume"));
         Get<UnityEngine.UI.Toggle>(_menu.Options, "_musicVolume").isOn = false;
         Get<UnityEngine.UI.Toggle>(_menu.Options, "_effectsVolume").isOn = false;
@@ -155,7 +147,7 @@ public class MainMenuTests : GameTest
         Assert.Equal(-80, Mixer("_soundsMixer", "SoundsVolume"));
 
         NewStart();
-        StartApp();
+        StartMenu();
         Assert.Equal(-80, Mixer("_musicMixer", "MusicVolume"));
         Assert.Equal(-80, Mixer("_soundsMixer", "SoundsVolume"));
         Assert.False(Get<UnityEngine.UI.Toggle>(_menu.Options, "_vibrateEnable").isOn);
@@ -174,7 +166,7 @@ public class MainMenuTests : GameTest
     public void WithNoSavedChoiceARussianSystemStartsInRussianAndTheLanguageSliderSwitchesEverything()
     {
         Application.systemLanguage = SystemLanguage.Ukrainian;
-        StartApp();
+        StartMenu();
 
         Assert.False(Localization.Instance.English);
         Assert.Equal("Главы", _menu.LocalizedText.GetComponent<UnityEngine.UI.Text>().text);
@@ -195,7 +187,7 @@ public class MainMenuTests : GameTest
     [Fact]
     public void TheMenuFollowsALanguageChangeAfterTheStoryWasShown()
     {
-        StartApp();
+        StartMenu();
         MenuButton(_menu.Menu, "_storyButton").onClick.Invoke();
         Assert.False(_menu.Menu.gameObject.activeSelf);
         FrameLoop.Run(1.5f);
@@ -210,7 +202,7 @@ public class MainMenuTests : GameTest
     public void RateUsIsOfferedOnceAfterChapterOne()
     {
         PlayerPrefs.SetString("ShowRateUs", "True");
-        StartApp();
+        StartMenu();
         Assert.True(_menu.RateUs.gameObject.activeSelf);
 
         Get<UnityEngine.UI.Button>(_menu.RateUs, "_rateBtn").onClick.Invoke();
@@ -218,20 +210,20 @@ public class MainMenuTests : GameTest
         Assert.False(_menu.RateUs.gameObject.activeSelf);
 
         NewStart();
-        StartApp();
+        StartMenu();
         Assert.False(_menu.RateUs.gameObject.activeSelf);
     }
 
     [Fact]
     public void ExitQuitsOnAndroidAndIsHiddenElsewhere()
     {
-        StartApp();
+        StartMenu();
         MenuButton(_menu.Menu, "_exitButton").onClick.Invoke();
         Assert.True(Logged("Application.Quit"));
 
         NewStart();
         Application.platform = RuntimePlatform.IPhonePlayer;
-        StartApp();
+        StartMenu();
         Assert.False(MenuButton(_menu.Menu, "_exitButton").gameObject.activeSelf);
     }
 }

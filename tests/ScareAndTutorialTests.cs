@@ -6,13 +6,6 @@ using static Build;
 
 public class ScareAndTutorialTests : LevelTest
 {
-    private void StartChapterThree()
-    {
-        Done("ChapterOne", "ChapterTwo");
-        StartLevel();
-        WakeUp();
-    }
-
     private float GhostAlpha => Level["Ghost"].GetComponent<Renderer>().sharedMaterial.GetColor("_Color").a;
 
     [Fact]

@@ -8,8 +8,6 @@ using static Build;
 
 public class SceneFlowTests : LevelTest
 {
-    private static bool Loaded(string scene) => SceneManager.GetSceneByName(scene).isLoaded;
-
     [Fact]
     public void TheLoadingScreenBringsTheGameLevelInAndLeavesOnContinue()
     {

@@ -30,7 +30,7 @@ public class SettingsPanelTests : LevelTest
         Assert.True(Get<Button>(Level.GameOver, "_restartChapterButtonStump").enabled);
         Get<Button>(Level.GameOver, "_restartChapterButtonStump").onClick.Invoke();
         FrameLoop.Frame();
-        Assert.True(UnityEngine.SceneManagement.SceneManager.GetSceneByName("Loading").isLoaded);
+        Assert.True(Loaded("Loading"));
         Assert.False(Logged("Reward show"));
     }
 }

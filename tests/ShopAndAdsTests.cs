@@ -10,12 +10,6 @@ using static Build;
 
 public class ShopAndAdsTests : LevelTest
 {
-    private void StartMenu()
-    {
-        Boot();
-        FrameLoop.Run(0.5f);
-    }
-
     private static bool Shown(ShopItem item, string button) => Get<Button>(item, button).gameObject.activeSelf;
 
     [Fact]

@@ -3,11 +3,8 @@ using UnityEngine;
 
 public class BreakableWindow : MonoBehaviour
 {
-    public bool isBroken { get; private set; }
-
     public void breakWindow()
     {
-        isBroken = true;
         var glass = GetComponent<Collider>();
         if (glass != null) glass.enabled = false;
     }

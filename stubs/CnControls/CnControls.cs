@@ -1,5 +1,6 @@
 // Stand-in for the CN Controls mobile joystick and touchpad as this project changed them (OnDragJoystic,
-// OnRotate). The host's event system calls OnDrag and OnPointerUp; a drag sets the axes and raises the event.
+// OnRotate). The host's event system calls OnDrag and OnPointerUp; a drag sets the axis values and raises the
+// event, and letting go sets them back to zero.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -18,53 +19,59 @@ namespace CnControls
         internal static void SetAxis(string axisName, float value) => _axes[axisName] = value;
     }
 
+    /// <summary>A control that drives two named axes.</summary>
+    public abstract class AxisControl : MonoBehaviour
+    {
+        public string HorizontalAxisName;
+        public string VerticalAxisName;
+
+        protected void SetAxes(Vector2 value)
+        {
+            CnInputManager.SetAxis(HorizontalAxisName, value.x);
+            CnInputManager.SetAxis(VerticalAxisName, value.y);
+        }
+
+        public void OnPointerUp(PointerEventData eventData) => SetAxes(Vector2.zero);
+    }
+
     /// <summary>The stick is as far out as the drag from its centre, up to MovementRange (full tilt).</summary>
-    public class SimpleJoystick : MonoBehaviour
+    public class SimpleJoystick : AxisControl
     {
         public float MovementRange = 50f;
-        public string HorizontalAxisName = "Horizontal";
-        public string VerticalAxisName = "Vertical";
 
         public event Action OnDragJoystic;
+
+        public SimpleJoystick()
+        {
+            HorizontalAxisName = "Horizontal";
+            VerticalAxisName = "Vertical";
+        }
 
         public void OnDrag(PointerEventData eventData)
         {
             if (!isActiveAndEnabled) return;
             var tilt = (eventData.position - (Vector2)transform.position) / MovementRange;
-            if (tilt.magnitude > 1) tilt = tilt.normalized;
-            CnInputManager.SetAxis(HorizontalAxisName, tilt.x);
-            CnInputManager.SetAxis(VerticalAxisName, tilt.y);
+            SetAxes(tilt.magnitude > 1 ? tilt.normalized : tilt);
             OnDragJoystic?.Invoke();
-        }
-
-        public void OnPointerUp(PointerEventData eventData)
-        {
-            CnInputManager.SetAxis(HorizontalAxisName, 0);
-            CnInputManager.SetAxis(VerticalAxisName, 0);
         }
     }
 
     /// <summary>The axes follow the finger's movement since the last drag event.</summary>
-    public class Touchpad : MonoBehaviour
+    public class Touchpad : AxisControl
     {
-        public float Sensitivity = 1f;
-        public string HorizontalAxisName = "H";
-        public string VerticalAxisName = "Y";
-
         public event Action OnRotate;
+
+        public Touchpad()
+        {
+            HorizontalAxisName = "H";
+            VerticalAxisName = "Y";
+        }
 
         public void OnDrag(PointerEventData eventData)
         {
             if (!isActiveAndEnabled) return;
-            CnInputManager.SetAxis(HorizontalAxisName, eventData.delta.x * Sensitivity);
-            CnInputManager.SetAxis(VerticalAxisName, eventData.delta.y * Sensitivity);
+            SetAxes(eventData.delta);
             OnRotate?.Invoke();
-        }
-
-        public void OnPointerUp(PointerEventData eventData)
-        {
-            CnInputManager.SetAxis(HorizontalAxisName, 0);
-            CnInputManager.SetAxis(VerticalAxisName, 0);
         }
     }
 }

@@ -16,6 +16,15 @@ namespace GoogleMobileAds.Api
         public static void Initialize(string appId) => Debug.Log("MobileAds.Initialize " + appId);
 
         public static void SetiOSAppPauseOnBackground(bool pause) { }
+
+        /// <summary>Answers a load on the next frame: failed with no fill, else loaded, unless the ad is gone.</summary>
+        internal static void Load(object ad, Func<bool> destroyed, Action loaded, EventHandler<AdFailedToLoadEventArgs> failed) =>
+            FrameLoop.Later(() =>
+            {
+                if (destroyed()) return;
+                if (NoFill) failed?.Invoke(ad, new AdFailedToLoadEventArgs { Message = "No fill" });
+                else loaded();
+            });
     }
 
     public class AdRequest
@@ -36,15 +45,12 @@ namespace GoogleMobileAds.Api
 
     public class AdSize
     {
-        public int Width { get; }
-        public int Height { get; }
+        private AdSize() { }
 
-        private AdSize(int width, int height) { Width = width; Height = height; }
-
-        public static readonly AdSize Banner = new AdSize(320, 50);
-        public static readonly AdSize MediumRectangle = new AdSize(300, 250);
-        public static readonly AdSize Leaderboard = new AdSize(728, 90);
-        public static readonly AdSize SmartBanner = new AdSize(-1, -2);
+        public static readonly AdSize Banner = new AdSize();
+        public static readonly AdSize MediumRectangle = new AdSize();
+        public static readonly AdSize Leaderboard = new AdSize();
+        public static readonly AdSize SmartBanner = new AdSize();
     }
 
     public enum AdPosition
@@ -76,27 +82,17 @@ namespace GoogleMobileAds.Api
         public event EventHandler<EventArgs> OnAdOpening;
         public event EventHandler<EventArgs> OnAdClosed;
 
-        public BannerView(string adUnitId, AdSize adSize, AdPosition position) { Position = position; }
-
-        public AdPosition Position { get; private set; }
-        public bool Visible { get; private set; } = true;
-
         private bool _destroyed;
 
-        public void LoadAd(AdRequest request) => FrameLoop.Later(() =>
-        {
-            if (!_destroyed) OnAdLoaded?.Invoke(this, EventArgs.Empty);
-        });
+        public BannerView(string adUnitId, AdSize adSize, AdPosition position) { }
 
-        public void Show() => Visible = true;
-        public void Hide() => Visible = false;
+        public void LoadAd(AdRequest request) =>
+            MobileAds.Load(this, () => _destroyed, () => OnAdLoaded?.Invoke(this, EventArgs.Empty), OnAdFailedToLoad);
 
-        public void Destroy()
-        {
-            Visible = false;
-            _destroyed = true;
-        }
-        public void SetPosition(AdPosition adPosition) => Position = adPosition;
+        public void Show() { }
+        public void Hide() { }
+        public void Destroy() => _destroyed = true;
+        public void SetPosition(AdPosition adPosition) { }
     }
 
     public class InterstitialAd
@@ -111,12 +107,11 @@ namespace GoogleMobileAds.Api
 
         public InterstitialAd(string adUnitId) { }
 
-        public void LoadAd(AdRequest request) => FrameLoop.Later(() =>
+        public void LoadAd(AdRequest request) => MobileAds.Load(this, () => _destroyed, () =>
         {
-            if (_destroyed) return;
             _loaded = true;
             OnAdLoaded?.Invoke(this, EventArgs.Empty);
-        });
+        }, OnAdFailedToLoad);
 
         public bool IsLoaded() => _loaded;
 
@@ -152,16 +147,11 @@ namespace GoogleMobileAds.Api
         public event EventHandler<EventArgs> OnAdClosed;
         public event EventHandler<EventArgs> OnAdLeavingApplication;
 
-        public void LoadAd(AdRequest request, string adUnitId) => FrameLoop.Later(() =>
+        public void LoadAd(AdRequest request, string adUnitId) => MobileAds.Load(this, () => false, () =>
         {
-            if (MobileAds.NoFill)
-            {
-                OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" });
-                return;
-            }
             _loaded = true;
             OnAdLoaded?.Invoke(this, EventArgs.Empty);
-        });
+        }, OnAdFailedToLoad);
 
         public bool IsLoaded() => _loaded;
 

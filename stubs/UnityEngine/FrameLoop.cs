@@ -198,8 +198,6 @@ namespace UnityEngine
 
         #region Activation
 
-        internal static bool ActiveSnapshot(GameObject go) => go.activeInHierarchy;
-
         /// <summary>Sends Awake/OnEnable or OnDisable down the hierarchy when its active state changed.</summary>
         internal static void ApplyActivation(GameObject go, bool wasActive)
         {
@@ -434,7 +432,6 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float time => (float)scaled;
-        public static float realtimeSinceStartup => (float)realtime;
         public static float timeScale { get; set; } = 1;
 
         internal static void Reset()

@@ -41,7 +41,7 @@ namespace UnityEngine
         public void SetActive(bool value)
         {
             if (activeSelfFlag == value || destroyed) return;
-            var before = FrameLoop.ActiveSnapshot(this);
+            var before = activeInHierarchy;
             activeSelfFlag = value;
             FrameLoop.ApplyActivation(this, before);
         }

@@ -93,7 +93,7 @@ namespace UnityEngine
 
         public static Quaternion identity => new Quaternion(0, 0, 0, 1);
 
-        public static Quaternion AngleAxis(float angle, Vector3 axis)
+        private static Quaternion AngleAxis(float angle, Vector3 axis)
         {
             axis = axis.normalized;
             var half = angle * Mathf.Deg2Rad * 0.5f;

@@ -82,6 +82,15 @@ public abstract class GameTest : IDisposable
         new GameObject("ApplicationStartPoint").AddComponent<ApplicationStartPoint>();
     }
 
+    /// <summary>Boots and plays until the menu and its achievements are there.</summary>
+    protected static void StartMenu()
+    {
+        Boot();
+        FrameLoop.Run(0.5f);
+    }
+
+    protected static bool Loaded(string scene) => SceneManager.GetSceneByName(scene).isLoaded;
+
     protected static bool Logged(string text) => FrameLoop.Log.Any(l => l.Contains(text));
 
     protected static void NoErrors() => Assert.True(FrameLoop.Errors.Count == 0, string.Join("\n", FrameLoop.Errors));

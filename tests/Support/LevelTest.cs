@@ -35,6 +35,13 @@ public abstract class LevelTest : GameTest
         FrameLoop.Run(1f);
     }
 
+    protected void StartChapterThree()
+    {
+        Done("ChapterOne", "ChapterTwo");
+        StartLevel();
+        WakeUp();
+    }
+
     /// <summary>The wake-up clip's last event, which gives the controls back.</summary>
     protected void WakeUp()
     {
