@@ -137,6 +137,8 @@ public class Progress : MonoBehaviour
         SetToLoadingBtns();
 
         _videoLoaded = false;
+        ignoreLoading = DelayedIgnoreLoading();
+        StartCoroutine(ignoreLoading);
         AdsSystem.Reward.Request(string.Empty, (result) =>
         {
             Debug.LogWarning("OnLoaded callback worked out");
@@ -177,8 +179,7 @@ public class Progress : MonoBehaviour
     }
 
     /// <summary>
-    /// Fallback that enables the buttons after 5 seconds without an ad; it is only started through
-    /// the ignoreLoading field, which nothing here assigns.
+    /// Fallback that enables the buttons after 5 seconds without an ad; OnEnable starts it.
     /// </summary>
     private IEnumerator DelayedIgnoreLoading()
     {

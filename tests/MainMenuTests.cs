@@ -63,6 +63,34 @@ public class MainMenuTests : GameTest
     }
 
     [Fact]
+    public void WithNoAdToGiveTheReachedChaptersOpenAfterFiveSecondsAndStartWithoutAnAd()
+    {
+        PlayerPrefs.SetString("ReachedChapterOneNormal", "Yes");
+        PlayerPrefs.SetString("ChapterOne", "Done");
+        PlayerPrefs.SetString("ChapterTwo", "Done");
+        PlayerPrefs.SetString("ContinueQuality", "Normal");
+        GoogleMobileAds.Api.MobileAds.NoFill = true;
+        StartMenu();
+
+        _menu.Progress.Show();
+        FrameLoop.Run(4.5f);
+        Assert.True(Shown(_menu.ChapterTwo, "_loadingBtn"));
+        FrameLoop.Run(1f);
+        Assert.True(Shown(_menu.ChapterTwo, "_activeBtn"));
+        Assert.True(Shown(_menu.Continue, "_activeBtn"));
+        Assert.False(Shown(_menu.ChapterThree, "_activeBtn"));
+
+        Get<UnityEngine.UI.Button>(_menu.ChapterTwo.StateButton, "_activeBtn").onClick.Invoke();
+        FrameLoop.Frame();
+
+        Assert.True(Loaded("Loading"));
+        Assert.Equal("Done", PlayerPrefs.GetString("ChapterOne"));
+        Assert.False(PlayerPrefs.HasKey("ChapterTwo"));
+        Assert.False(Logged("Reward show"));
+        NoErrors();
+    }
+
+    [Fact]
     public void ChapterOneStartsWithoutAnAd()
     {
         PlayerPrefs.SetString("ChapterOne", "Done");
