@@ -48,16 +48,16 @@ public class SceneFlowTests : LevelTest
     {
         Boot();
         FrameLoop.Run(0.5f);
-        var first = Object.FindObjectOfType<Achievements.AchievementsMonoBehaviourContainer>();
+        var first = Object.FindObjectOfType<MainMenuUIController>();
         Assert.NotNull(first);
         var seen = new List<string>();
 
-        global::Scene.ScenesService.ReLoadScene(global::Scene.ScenesName.Achievements, null, () =>
-            seen.Add("reloaded " + (Object.FindObjectOfType<Achievements.AchievementsMonoBehaviourContainer>() != null)));
+        global::Scene.ScenesService.ReLoadScene(global::Scene.ScenesName.MainMenu, null, () =>
+            seen.Add("reloaded " + (Object.FindObjectOfType<MainMenuUIController>() != null)));
         FrameLoop.Frames(6);
-        global::Scene.ScenesService.UnLoadScene(global::Scene.ScenesName.Achievements, null, () => seen.Add("unloaded " + !Loaded("Achievements")));
+        global::Scene.ScenesService.UnLoadScene(global::Scene.ScenesName.MainMenu, null, () => seen.Add("unloaded " + !Loaded("MainMenu")));
         FrameLoop.Frames(2);
-        global::Scene.ScenesService.LoadScene(global::Scene.ScenesName.Achievements, null, () => seen.Add("loaded " + Loaded("Achievements")));
+        global::Scene.ScenesService.LoadScene(global::Scene.ScenesName.MainMenu, null, () => seen.Add("loaded " + Loaded("MainMenu")));
         FrameLoop.Frames(5);
 
         Assert.Equal(new[] { "reloaded True", "unloaded True", "loaded True" }, seen);
@@ -74,6 +74,32 @@ public class SceneFlowTests : LevelTest
 
         Assert.True(Loaded("MainMenu"));
         Assert.False(Loaded("GameLevel"));
+        NoErrors();
+    }
+
+    [Fact]
+    public void AfterTripsToTheLevelAndBackTheAchievementsListOpensWithTheProgressMadeThere()
+    {
+        Done("ChapterOne");
+        StartLevel();
+        var places = new[] { "Bed", "Shelf" };
+        for (int trip = 1; trip <= places.Length; trip++)
+        {
+            if (trip > 1) EnterLevel();
+            WakeUp();
+            Interact(places[trip - 1]);
+            InteractButton.onClick.Invoke();
+            Get<Button>(Level.Options, "_mainMenuBtn").onClick.Invoke();
+            FrameLoop.Frames(5);
+
+            Get<Button>(Menu.Menu, "_achivmentsButton").onClick.Invoke();
+            var ui = AchievementsScene.UI;
+            Assert.True(ui && ui.gameObject.activeSelf);
+            var row = ui.GetComponentsInChildren<Achievements.UI.AchievemenItem>().Single(r => r.AchievementAbout.IdIos == "InvisibleMan");
+            Assert.Equal(trip, Get<Slider>(row, "_progrees").value);
+            Get<Button>(ui, "_hideBtn").onClick.Invoke();
+            Assert.False(ui.gameObject.activeSelf);
+        }
         NoErrors();
     }
 

@@ -17,6 +17,9 @@ namespace Achievements {
             var achievementsMonoBehaviourContainer = Object.FindObjectOfType<AchievementsMonoBehaviourContainer>();
             _achievementUI = Object.FindObjectOfType<AchievementUI>();
             _achievementUI.OnHideBtnClick += HideUI;
+            // The scene is loaded once, so its objects are kept across the single loads that follow.
+            Object.DontDestroyOnLoad(achievementsMonoBehaviourContainer.transform.root);
+            Object.DontDestroyOnLoad(Object.FindObjectOfType<AchievementUI>().transform.root);
 
             _achievements = achievementsMonoBehaviourContainer.Achievements;
             _achievementsAbouts = achievementsMonoBehaviourContainer.AchievementsAbouts;

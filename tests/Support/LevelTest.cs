@@ -27,6 +27,12 @@ public abstract class LevelTest : GameTest
     {
         Boot();
         FrameLoop.Run(0.5f);
+        EnterLevel();
+    }
+
+    /// <summary>Loads the level through the Loading scene and taps to continue.</summary>
+    protected void EnterLevel()
+    {
         SceneManager.LoadScene("Loading");
         FrameLoop.Frame();
         NoErrors();
