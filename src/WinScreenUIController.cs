@@ -56,17 +56,17 @@ public class WinScreenUIController : MonoBehaviour
     {
         Debug.Log(ComplexityController.Complexity + "   " + ComplexityController.HardUnlocked + "  " + ComplexityController.InsaneUnlocked);
 
-        // This is the only case where the insane button is disabled. It applies at normal
-        // difficulty when hard is unlocked and insane is not.
-        if (ComplexityController.Complexity == GameQuality.Normal && ComplexityController.HardUnlocked 
+        // This is the only case where the insane button is disabled. It applies after the first
+        // win, which unlocked hard and set it, while insane is still locked.
+        if (ComplexityController.Complexity == GameQuality.Hard && ComplexityController.HardUnlocked 
             && !ComplexityController.InsaneUnlocked)
         {
             _restartNormalButton.enabled = true;
             _restartHardButton.enabled = true;
             _restartInsaneButton.enabled = false;
 
-            _restartNormalButton.transform.GetChild(0).gameObject.SetActive(true);
-            _restartHardButton.transform.GetChild(0).gameObject.SetActive(false);
+            _restartNormalButton.transform.GetChild(0).gameObject.SetActive(false);
+            _restartHardButton.transform.GetChild(0).gameObject.SetActive(true);
             _restartInsaneButton.transform.GetChild(0).gameObject.SetActive(false);
 
             _restartInsaneButton.image.sprite = _restartInsaneLocked.Sprite;

@@ -293,12 +293,10 @@ public class ChapterTests : LevelTest
         NoErrors();
     }
 
-    [Fact]
-    public void FinishingOnHardUnlocksInsaneAndTheWinScreenMarksIt()
+    /// <summary>Plays chapter five from its start to the win screen.</summary>
+    private void WinChapterFive()
     {
         Done("ChapterOne", "ChapterTwo", "ChapterThree", "ChapterFourth");
-        ComplexityController.HardUnlocked = true;
-        ComplexityController.Complexity = GameQuality.Hard;
         StartLevel();
         WakeUp();
         TrapTheEnemy();
@@ -306,6 +304,28 @@ public class ChapterTests : LevelTest
         Interact("SilverMainLock");
         Interact("GoldMainLock");
         FrameLoop.Run(5.5f);
+    }
+
+    [Fact]
+    public void AfterTheFirstWinTheWinScreenMarksHardAndKeepsInsaneLocked()
+    {
+        WinChapterFive();
+
+        Assert.Equal(GameQuality.Hard, ComplexityController.Complexity);
+        var insane = Get<Button>(Level.Win, "_restartInsaneButton");
+        Assert.False(insane.enabled);
+        Assert.Equal("insaneLocked-en", insane.image.sprite.name);
+        Assert.True(Get<Button>(Level.Win, "_restartHardButton").transform.GetChild(0).gameObject.activeSelf);
+        Assert.False(Get<Button>(Level.Win, "_restartNormalButton").transform.GetChild(0).gameObject.activeSelf);
+        NoErrors();
+    }
+
+    [Fact]
+    public void FinishingOnHardUnlocksInsaneAndTheWinScreenMarksIt()
+    {
+        ComplexityController.HardUnlocked = true;
+        ComplexityController.Complexity = GameQuality.Hard;
+        WinChapterFive();
 
         Assert.True(ComplexityController.InsaneUnlocked);
         Assert.Equal(GameQuality.Insane, ComplexityController.Complexity);

@@ -309,6 +309,7 @@ internal sealed class Level
             Child(button.gameObject, "Current");
             Set(Win, b, button);
         }
+        Set(Win, "_restartInsaneLocked", LocalizedSprite("insaneLocked"));
         Set(Win, "_winImg", Add<Image>(Win.gameObject, "WinImage"));
         Set(Win, "_screen", Child(Win.gameObject, "Screen"));
 
