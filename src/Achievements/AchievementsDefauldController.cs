@@ -19,7 +19,7 @@ namespace Achievements {
             _achievementUI.OnHideBtnClick += HideUI;
             // The scene is loaded once, so its objects are kept across the single loads that follow.
             Object.DontDestroyOnLoad(achievementsMonoBehaviourContainer.transform.root);
-            Object.DontDestroyOnLoad(Object.FindObjectOfType<AchievementUI>().transform.root);
+            Object.DontDestroyOnLoad(((AchievementUI)_achievementUI).transform.root);
 
             _achievements = achievementsMonoBehaviourContainer.Achievements;
             _achievementsAbouts = achievementsMonoBehaviourContainer.AchievementsAbouts;
