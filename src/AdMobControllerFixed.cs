@@ -29,6 +29,7 @@ public class AdMobControllerFixed : MonoBehaviour
 
       Interstitial = interstitial;
       Reward = reward;
+      reward.Start();
 
       // An empty id makes the wrapper fall back to its own default unit id for the current
       // platform.

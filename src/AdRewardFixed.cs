@@ -48,6 +48,9 @@ public class AdRewardFixed
     private void RewardVideo_OnAdClosed(object sender, EventArgs e)
     {
         MonoBehaviour.print("HandleRewardBasedVideoRewarded event received for CLOSING AD ");
+        Action done = _watched ? OnWatched : OnClosed;
+        _watched = false;
+        if (done != null) { Ads.AdSystemFixed.uiContext.Send((o) => { done(); }, null); }
     }
 
     private void RewardVideo_OnAdRewarded(object sender, Reward e)
@@ -56,6 +59,7 @@ public class AdRewardFixed
         double amount = e.Amount;
         MonoBehaviour.print("HandleRewardBasedVideoRewarded REWARDED event received for "
                             + amount.ToString() + " " + type);
+        _watched = true;
     }
 
     private void RewardVideo_OnAdStarted(object sender, EventArgs e)
@@ -66,16 +70,19 @@ public class AdRewardFixed
     private void RewardVideo_OnAdOpening(object sender, EventArgs e)
     {
         MonoBehaviour.print("HandleRewardBasedVideoRewarded event received for OPENING AD ");
+        if (OnShown != null) { Ads.AdSystemFixed.uiContext.Send((o) => { OnShown(); }, null); }
     }
 
     private void RewardVideo_OnAdFailedToLoad(object sender, AdFailedToLoadEventArgs e)
     {
         MonoBehaviour.print("HandleRewardBasedVideoRewarded event received for FAILING TO OPEN AD ");
+        if (OnLoaded != null) { Ads.AdSystemFixed.uiContext.Send((o) => { OnLoaded(false); }, false); }
     }
 
     private void RewardVideo_OnAdLoaded(object sender, EventArgs e)
     {
         MonoBehaviour.print("HandleRewardBasedVideoRewarded event received for LOADED AD ");
+        if (OnLoaded != null) { Ads.AdSystemFixed.uiContext.Send((o) => { OnLoaded(true); }, true); }
     }
 
     /// <summary>
@@ -101,8 +108,6 @@ public class AdRewardFixed
             {
                 Debug.Log("Reward request");
 
-                // _requestId records the resolved id, but LoadAd below always uses the default
-                // unit id.
                 _requestId = id;
                 _currentRequest =
                     new AdRequest.Builder()
@@ -114,7 +119,7 @@ public class AdRewardFixed
                         .AddTestDevice("TEST_DEVICE_ID_6")  
                         .Build();
 
-                rewardVideo.LoadAd(_currentRequest, _defauldId.CurrentPlatformId);
+                rewardVideo.LoadAd(_currentRequest, id);
             }
             else
             {
@@ -122,10 +127,11 @@ public class AdRewardFixed
                 if (OnLoaded != null) { OnLoaded(true); }
             }
         }
-        catch
+        catch (Exception e)
         {
-            // Any exception, including rewardVideo not yet set by Start, is reported as a failed
-            // load.
+            // Any exception, including rewardVideo not yet set by Start, is logged and reported as
+            // a failed load.
+            Debug.LogException(e);
             if (OnLoaded != null) { OnLoaded(false); }
         }
     }

@@ -148,7 +148,7 @@ public class AdUnLocker : MonoBehaviour
     {
         _loadedState.SetActive(false);
         _inLoadingState.SetActive(false);
-        this.gameObject.SetActive(false);
+        this.gameObject.SetActive(true);
     }
 
     private void ChangeStateToLoaded()

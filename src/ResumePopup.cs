@@ -105,6 +105,8 @@ public class ResumePopup : MonoBehaviour {
         {
             ActivateBtn();
             CancelIgnoreLoading();
+            _videoLoaded = true;
+            Ads.AdsSystem.Reward.Request(string.Empty, null, DeactivateBtn, null, OnWhatched);
         }
         else
         {

@@ -53,11 +53,14 @@ public class ShopItem : MonoBehaviour
 
     private void OnEnable()
     {
-        // Subscribes on every enable, and this code never unsubscribes, so each re-enable adds
-        // another handler.
         ItemDataController.OnChangeUsed += OnChangeUsed;
         ItemDataController.UpdateInfoData(_info);
         UpdateState();
+    }
+
+    private void OnDisable()
+    {
+        ItemDataController.OnChangeUsed -= OnChangeUsed;
     }
 
     private void UpdateState()
@@ -180,7 +183,7 @@ public class ShopItem : MonoBehaviour
     }
 
     /// <summary>
-    /// Removing the lock hides every button, leaving the next state for the caller to set.
+    /// Removing the lock hides the timer and gives an unowned item its buy button back.
     /// </summary>
     public void ChangeBtnToTimeUnLocked()
     {
@@ -189,7 +192,7 @@ public class ShopItem : MonoBehaviour
             return;
         }
 
-        DisableBuyBtn();
+        EnableBuyBtn();
 
         if (_selectBtn != null)
         {

@@ -15,6 +15,7 @@ public class BootTests : GameTest
         Assert.True(SceneManager.GetSceneByName("MainMenu").isLoaded);
         Assert.False(SceneManager.GetSceneByName("Start").isLoaded);
         Assert.True(AdsSystem.Reward.IsLoaded);
+        Assert.True(Logged("MobileAds.Initialize ADMOB_APP_ID_1"));
         Assert.True(Logged("Interstitial load"));
         Assert.True(Logged("AppsFlyer.trackEvent User - Start Game"));
         Assert.True(Logged("OnInitialized: PASS"));

@@ -91,6 +91,26 @@ public class MainMenuTests : GameTest
     }
 
     [Fact]
+    public void ResumingWithAnAdAlreadyLoadedRestartsTheChapterOnlyAfterTheAdIsWatched()
+    {
+        PlayerPrefs.SetInt("StoryWatched", 1);
+        PlayerPrefs.SetString("ChapterOne", "Done");
+        StartMenu();
+        new LoadingScene().Fill();
+        Assert.True(Ads.AdsSystem.Reward.IsLoaded);
+
+        _menu.Menu.StartGame();
+        Get<UnityEngine.UI.Button>(Get<ResumePopup>(_menu.Menu, "_resumePopup"), "_rewardBtn").onClick.Invoke();
+        FrameLoop.Run(2f);
+
+        Assert.True(Logged("Reward show"));
+        Assert.False(Logged("Free Main Menu Restart Chapter"));
+        Assert.True(Logged("AppsFlyer.trackEvent Use - Main Menu Restart Chapter"));
+        Assert.True(Loaded("GameLevel"));
+        NoErrors();
+    }
+
+    [Fact]
     public void ChapterOneStartsWithoutAnAd()
     {
         PlayerPrefs.SetString("ChapterOne", "Done");

@@ -1,7 +1,9 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 using Ads;
+using GoogleMobileAds.Api;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
@@ -86,7 +88,78 @@ public class ShopAndAdsTests : LevelTest
         Assert.Equal(new[] { "banner True" }, seen);
     }
 
-    private static AdSystemFixed FindAdSystem() => Object.FindObjectOfType<AdSystemFixed>();
+    private static AdSystemFixed FindAdSystem() => UnityEngine.Object.FindObjectOfType<AdSystemFixed>();
+
+    /// <summary>Raises an ad's event on a thread of its own, as the SDK does on a device.</summary>
+    private static void RaiseOnSdkThread(object ad, string name)
+    {
+        var handler = Get<Delegate>(ad, name);
+        var sdk = new Thread(() => handler.DynamicInvoke(ad, EventArgs.Empty));
+        sdk.Start();
+        while (!sdk.Join(10)) FrameLoop.Frame();
+    }
+
+    [Fact]
+    public void AdEventsRaisedOnTheSdkThreadReachTheCallerOnTheMainThread()
+    {
+        StartMenu();
+        var thread = Thread.CurrentThread.ManagedThreadId;
+        var seen = new List<string>();
+        void Note(string what) => seen.Add(what + (Thread.CurrentThread.ManagedThreadId == thread ? "" : " elsewhere"));
+
+        var interstitial = (AdMobInterstitial)AdsSystem.Interstitial;
+        interstitial.Request(string.Empty, null, () => Note("shown"));
+        RaiseOnSdkThread(Get<InterstitialAd>(interstitial, "interstitial"), "OnAdOpening");
+        var banner = (AdMobBanner)FindAdSystem().Banner;
+        banner.Request(string.Empty, BannerSize.SMART_BANNER, BannerPosition.BOTTOM, null, () => Note("banner shown"), () => Note("banner hidden"));
+        var view = Get<BannerView>(banner, "bannerView");
+        RaiseOnSdkThread(view, "OnAdOpening");
+        RaiseOnSdkThread(view, "OnAdClosed");
+
+        Assert.Equal(new[] { "shown", "banner shown", "banner hidden" }, seen);
+    }
+
+    [Fact]
+    public void DisablingTheBannerBeforeAnyRequestSwapsInTheDisabledOne()
+    {
+        StartMenu();
+        ((AdMobController)FindAdSystem()._controller).DisableBannerAd();
+        Assert.IsType<AdDisableBanner>(FindAdSystem().Banner);
+    }
+
+    [Fact]
+    public void TheFixedControllerLoadsARewardAdAndTellsTheCallerItWasWatched()
+    {
+        new GameObject("AdSystemFixed").AddComponent<AdSystemFixed>();
+        var controller = new GameObject("AdMob").AddComponent<AdMobControllerFixed>();
+        var seen = new List<string>();
+        controller.Reward.Request(RewardIds.HintI, loaded => seen.Add("loaded " + loaded), () => seen.Add("shown"), () => seen.Add("closed"), () => seen.Add("watched"));
+        FrameLoop.Frame();
+        Assert.Contains("loaded True", seen);
+        Assert.DoesNotContain("loaded False", seen);
+
+        seen.Clear();
+        RewardBasedVideoAd.Instance.Show();
+        FrameLoop.Frames(4);
+        Assert.Equal(new[] { "shown", "watched" }, seen);
+    }
+
+    [Fact]
+    public void AnOpenedShopOffersUnownedItemsForSaleAndKeepsOneHandlerPerItem()
+    {
+        StartMenu();
+        var shop = Get<Button>(Menu.Menu, "_shopBtn");
+        shop.onClick.Invoke();
+        Assert.True(Get<Button>(Menu.Items[0], "_buyBtn").enabled);
+
+        Menu.Shop.Hide();
+        shop.onClick.Invoke();
+        Assert.Equal(Menu.Items.Length, ItemDataController.OnChangeUsed.GetInvocationList().Length);
+
+        Menu.Items[0].AdUnlocker.DisableBtn();
+        Menu.Items[0].AdUnlocker.EnableBtn();
+        Assert.True(Menu.Items[0].AdUnlocker.gameObject.activeSelf);
+    }
 
     [Fact]
     public void NoAdsIsUnpaidHereSoNothingUnlocks()

@@ -54,8 +54,7 @@ namespace Ads
 					bannerView.Destroy();
 				}
 
-				// The view is built with _requestId, not the id resolved above; nothing in this
-				// class assigns _requestId.
+				_requestId = id;
 				bannerView = new BannerView(_requestId, GetBannerSize(size), GetBannerPosition(position));
 
 				bannerView.OnAdLoaded += this.HandleAdLoaded;
@@ -90,8 +89,7 @@ namespace Ads
 
 		public void Hide()
 		{
-			// This throws if no banner has ever been requested.
-			bannerView.Hide();
+			bannerView?.Hide();
 			Debug.Log("Banner Hide");
 		}
 
@@ -158,7 +156,7 @@ namespace Ads
 			Hide();
 			if (OnLoaded != null)
 			{
-				OnLoaded.Invoke(true);
+				AdSystemFixed.uiContext.Send(((o) => { OnLoaded.Invoke(true); }), true);
 			}
 		}
 
@@ -169,7 +167,7 @@ namespace Ads
 
 			if (OnLoaded != null)
 			{
-				OnLoaded.Invoke(false);
+				AdSystemFixed.uiContext.Send(((o) => { OnLoaded.Invoke(false); }), false);
 			}
 		}
 
@@ -178,7 +176,7 @@ namespace Ads
 			IsShown = true;
 			if (OnShown != null)
 			{
-				OnShown.Invoke();
+				AdSystemFixed.uiContext.Send(((o) => { OnShown.Invoke(); }), null);
 			}
 
 			Debug.Log("Banner shown");
@@ -189,7 +187,7 @@ namespace Ads
 			IsShown = false;
 			if (OnHided != null)
 			{
-				OnHided.Invoke();
+				AdSystemFixed.uiContext.Send(((o) => { OnHided.Invoke(); }), null);
 			}
 
 			Debug.Log("Banner hided");

@@ -30,17 +30,14 @@ namespace Ads
 
 		public void Init()
 		{
-			// The SDK setup sits in the catch block, so it runs only if the empty try throws, and
-			// an empty try never does.
 			try
             {
-				
-			}
-			catch
-			{
 				Debug.Log("Init AdMob");
 				MobileAds.SetiOSAppPauseOnBackground(true);
 				MobileAds.Initialize(AppId.CurrentPlatformId);
+			}
+			catch
+			{
 			}
 
 			Debug.Log("AdMobController THREAD IS " + System.Threading.Thread.CurrentThread.ManagedThreadId);

@@ -43,7 +43,6 @@ namespace Ads
 			{
 				Debug.Log("Interstitial request");
 
-				// The id is recorded, but the ad is always created from the platform default id.
 				_requestId = id;
 
 				if (interstitial != null)
@@ -51,7 +50,7 @@ namespace Ads
 					interstitial.Destroy();
 				}
 
-				interstitial = new InterstitialAd(_defauldId.CurrentPlatformId);
+				interstitial = new InterstitialAd(id);
 
 				interstitial.OnAdLoaded += this.HandleInterstitialLoaded;
 				interstitial.OnAdFailedToLoad += this.HandleInterstitialFailedToLoad;
@@ -128,7 +127,7 @@ namespace Ads
 
 			if (OnLoaded != null)
 			{
-				OnLoaded.Invoke(true);
+				AdSystemFixed.uiContext.Send(((o) => { OnLoaded.Invoke(true); }), true);
 			}
 		}
 
@@ -137,7 +136,7 @@ namespace Ads
 			Debug.Log("Interstitial failed loading: " + args.Message);
 			if (OnLoaded != null)
 			{
-				OnLoaded.Invoke(false);
+				AdSystemFixed.uiContext.Send(((o) => { OnLoaded.Invoke(false); }), false);
 			}
 		}
 
@@ -146,7 +145,7 @@ namespace Ads
 			Debug.Log("Interstitial opened");
 			if (OnOpened != null)
 			{
-				OnOpened.Invoke();
+				AdSystemFixed.uiContext.Send(((o) => { OnOpened.Invoke(); }), null);
 			}
 
 		}
@@ -156,7 +155,7 @@ namespace Ads
 			Debug.Log("Interstitial closed");
 			if (OnClosed != null)
 			{
-				OnClosed.Invoke();
+				AdSystemFixed.uiContext.Send(((o) => { OnClosed.Invoke(); }), null);
 			}
 			// The reload passes no callbacks, which clears the caller's callbacks after OnClosed
 			// has run.

@@ -118,7 +118,7 @@ namespace Ads
 					.Build();
 
 					// Load the rewarded video ad with the request.
-					rewardVideo.LoadAd(request, _defauldId.CurrentPlatformId);
+					rewardVideo.LoadAd(request, id);
 				}
 				else
 				{

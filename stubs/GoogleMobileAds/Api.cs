@@ -17,12 +17,13 @@ namespace GoogleMobileAds.Api
 
         public static void SetiOSAppPauseOnBackground(bool pause) { }
 
-        /// <summary>Answers a load on the next frame: failed with no fill, else loaded, unless the ad is gone.</summary>
-        internal static void Load(object ad, Func<bool> destroyed, Action loaded, EventHandler<AdFailedToLoadEventArgs> failed) =>
+        /// <summary>Answers a load on the next frame: failed with no fill or no ad unit id, else loaded, unless the ad is gone.</summary>
+        internal static void Load(object ad, string adUnitId, Func<bool> destroyed, Action loaded, EventHandler<AdFailedToLoadEventArgs> failed) =>
             FrameLoop.Later(() =>
             {
                 if (destroyed()) return;
-                if (NoFill) failed?.Invoke(ad, new AdFailedToLoadEventArgs { Message = "No fill" });
+                if (string.IsNullOrEmpty(adUnitId)) failed?.Invoke(ad, new AdFailedToLoadEventArgs { Message = "Invalid ad unit id" });
+                else if (NoFill) failed?.Invoke(ad, new AdFailedToLoadEventArgs { Message = "No fill" });
                 else loaded();
             });
     }
@@ -83,11 +84,12 @@ namespace GoogleMobileAds.Api
         public event EventHandler<EventArgs> OnAdClosed;
 
         private bool _destroyed;
+        private readonly string _adUnitId;
 
-        public BannerView(string adUnitId, AdSize adSize, AdPosition position) { }
+        public BannerView(string adUnitId, AdSize adSize, AdPosition position) => _adUnitId = adUnitId;
 
         public void LoadAd(AdRequest request) =>
-            MobileAds.Load(this, () => _destroyed, () => OnAdLoaded?.Invoke(this, EventArgs.Empty), OnAdFailedToLoad);
+            MobileAds.Load(this, _adUnitId, () => _destroyed, () => OnAdLoaded?.Invoke(this, EventArgs.Empty), OnAdFailedToLoad);
 
         public void Show() { }
         public void Hide() { }
@@ -99,15 +101,16 @@ namespace GoogleMobileAds.Api
     {
         private bool _loaded;
         private bool _destroyed;
+        private readonly string _adUnitId;
 
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
         public event EventHandler<EventArgs> OnAdOpening;
         public event EventHandler<EventArgs> OnAdClosed;
 
-        public InterstitialAd(string adUnitId) { }
+        public InterstitialAd(string adUnitId) => _adUnitId = adUnitId;
 
-        public void LoadAd(AdRequest request) => MobileAds.Load(this, () => _destroyed, () =>
+        public void LoadAd(AdRequest request) => MobileAds.Load(this, _adUnitId, () => _destroyed, () =>
         {
             _loaded = true;
             OnAdLoaded?.Invoke(this, EventArgs.Empty);
@@ -147,7 +150,7 @@ namespace GoogleMobileAds.Api
         public event EventHandler<EventArgs> OnAdClosed;
         public event EventHandler<EventArgs> OnAdLeavingApplication;
 
-        public void LoadAd(AdRequest request, string adUnitId) => MobileAds.Load(this, () => false, () =>
+        public void LoadAd(AdRequest request, string adUnitId) => MobileAds.Load(this, adUnitId, () => false, () =>
         {
             _loaded = true;
             OnAdLoaded?.Invoke(this, EventArgs.Empty);
