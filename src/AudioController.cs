@@ -93,10 +93,12 @@ public class AudioController : CrossSceneSingelton<AudioController>
 
     private void Init()
     {
-        // Pushes the saved values into the mixers at startup. Saving them back writes the same
-        // values again.
+        // Pushes the saved values into the mixers at startup, and keeps a disabled channel silent.
+        // Saving them back writes the same values again.
         SetMusicVolume(MusicVolume, true);
         SetSoundsVolume(SoundsVolume, true);
+        if (!MusicEnable) SetMusicEnable(false);
+        if (!SoundsEnable) SetSoundsEnable(false);
     }
 
     public void SetMusicVolume(float value, bool save = true)

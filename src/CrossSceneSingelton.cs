@@ -13,8 +13,8 @@ public class CrossSceneSingelton<T> : MonoBehaviour where T : MonoBehaviour
     {
         get
         {
-            // Once any instance is destroyed, Instance returns null for the rest of the run, so
-            // nothing is recreated during shutdown.
+            // Once the application is quitting, Instance returns null, so nothing is recreated
+            // during shutdown.
             if (applicationIsQuitting)
             {
                 return null;
@@ -49,7 +49,7 @@ public class CrossSceneSingelton<T> : MonoBehaviour where T : MonoBehaviour
             }
         }
     }
-    public void OnDestroy()
+    public void OnApplicationQuit()
     {
         applicationIsQuitting = true;
     }

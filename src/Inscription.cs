@@ -28,7 +28,7 @@ public class Inscription : MonoBehaviour
     }
     private void OnDestroy()
     {
-        // Instance returns null once a singleton has been destroyed, which guards this during
+        // Instance returns null once the application is quitting, which guards this during
         // shutdown.
         if(CrossSceneSingelton<Localization>.Instance != null)
             CrossSceneSingelton<Localization>.Instance.OnChangeLocalization -= LocalizationUpdate;

@@ -24,4 +24,9 @@ public class LoadingController : MonoBehaviour
         _uiController.SceneLoadingFinishedEvent.AddListener(_loadingScreen.Hide);
         Debug.Log("Listener to scene load finish binded");
     }
+
+    private void OnDisable()
+    {
+        _uiController.SceneLoadingFinishedEvent.RemoveListener(_loadingScreen.Hide);
+    }
 }

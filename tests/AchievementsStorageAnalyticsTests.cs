@@ -71,7 +71,7 @@ public class AchievementsStorageAnalyticsTests : GameTest
         storage.SaveToFile<IAchievementData>("achievement", new AchievementData("id", 0.5, 1, false));
         storage.SaveToFile("forged", new Foreign());
 
-        Assert.True(File.Exists(Path.Combine(Application.streamingAssetsPath, "GameData", "item.dat")));
+        Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "GameData", "item.dat")));
         var read = storage.GetFromFile<ItemInfo>("item");
         Assert.Equal(ItemId.SkinThree, read.Id);
         Assert.True(read.Purchased);

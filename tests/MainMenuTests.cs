@@ -195,9 +195,9 @@ public class MainMenuTests : GameTest
         Assert.Equal(-80, Mixer("_soundsMixer", "SoundsVolume"));
 
         NewStart();
-        StartMenu();
         Assert.Equal(-80, Mixer("_musicMixer", "MusicVolume"));
         Assert.Equal(-80, Mixer("_soundsMixer", "SoundsVolume"));
+        StartMenu();
         Assert.False(Get<UnityEngine.UI.Toggle>(_menu.Options, "_vibrateEnable").isOn);
         VibrateController.Instance.Vibrate();
         Assert.False(Logged("Handheld.Vibrate"));

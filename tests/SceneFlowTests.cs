@@ -57,12 +57,29 @@ public class SceneFlowTests : LevelTest
         FrameLoop.Frames(6);
         global::Scene.ScenesService.UnLoadScene(global::Scene.ScenesName.MainMenu, null, () => seen.Add("unloaded " + !Loaded("MainMenu")));
         FrameLoop.Frames(2);
-        global::Scene.ScenesService.LoadScene(global::Scene.ScenesName.MainMenu, null, () => seen.Add("loaded " + Loaded("MainMenu")));
-        FrameLoop.Frames(5);
+        global::Scene.ScenesService.LoadScene(global::Scene.ScenesName.MainMenu, null, () =>
+        {
+            seen.Add("loaded " + Loaded("MainMenu"));
+            global::Scene.ScenesService.LoadScene(global::Scene.ScenesName.MainMenu, null, () => seen.Add("loaded again"));
+        });
+        FrameLoop.Frames(10);
 
-        Assert.Equal(new[] { "reloaded True", "unloaded True", "loaded True" }, seen);
+        Assert.Equal(new[] { "reloaded True", "unloaded True", "loaded True", "loaded again" }, seen);
         Assert.True(first == null);
         NoErrors();
+    }
+
+    [Fact]
+    public void ASingletonPlacedInASceneIsMadeAgainAfterThatSceneGoes()
+    {
+        var placed = new GameObject("Vibrate").AddComponent<VibrateController>();
+        Assert.Same(placed, VibrateController.Instance);
+
+        SceneManager.LoadScene("Empty");
+        FrameLoop.Frame();
+
+        Assert.True(placed == null);
+        Assert.True(VibrateController.Instance != null);
     }
 
     [Fact]

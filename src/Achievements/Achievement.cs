@@ -51,7 +51,7 @@ namespace Achievements {
         public event Action<bool> OnCompleteChanged;
         public event Action<double> OnProgressChanged;
 
-        public void SetData(IAchievementData achievementData) => Progress = achievementData.Progress;
+        public void SetData(IAchievementData achievementData) => Progress = achievementData.Progress * _completeProgress / achievementData.CompleteProgress;
         /// <summary>
         /// The completed flag is derived from progress. With CompleteProgress 1, an input of 1.5
         /// stores 1 as completed, and -0.2 stores 0 as not completed. Both events fire on every

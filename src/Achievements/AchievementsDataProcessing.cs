@@ -29,11 +29,11 @@ namespace Achievements {
                 achievement.SetData(data);
         }
         /// <summary>
-        /// Data is accepted only if it completes an uncompleted achievement or has more progress.
-        /// Equal or lower values never overwrite.
+        /// Data is accepted only if it completes an uncompleted achievement or has more progress,
+        /// measured against each one's own CompleteProgress. Equal or lower values never overwrite.
         /// </summary>
         public bool ValidateData(IAchievement achievement, IAchievementData data){
-            return (data.Completed && !achievement.Completed) || data.Progress > achievement.Progress;
+            return (data.Completed && !achievement.Completed) || data.Progress * achievement.CompleteProgress / data.CompleteProgress > achievement.Progress;
         }
         public void GetSaveData(IAchievementDataLoader loader, string id, Action<IAchievementData> callback) {
             loader.GetData(id,callback);

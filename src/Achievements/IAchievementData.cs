@@ -8,6 +8,7 @@ namespace Achievements
     {
         string Id { get; }
         double Progress { get; }
+        double CompleteProgress { get; }
         bool Completed { get; }
     }
 }

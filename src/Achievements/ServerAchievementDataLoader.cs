@@ -19,8 +19,9 @@ namespace Achievements {
                             // Ids are compared case-insensitively. Data stays null when the
                             // service has no entry, so nothing is applied.
                             if(achievement.id.ToUpper().Equals(id.ToUpper())) {
-                                // Uses the three-argument form, so CompleteProgress is 1.
-                                data = new AchievementData(id, achievement.percentCompleted,achievement.completed);
+                                // The service's percent becomes a fraction, since the
+                                // three-argument form sets CompleteProgress to 1.
+                                data = new AchievementData(id, achievement.percentCompleted / 100,achievement.completed);
                                 break;
                             }
                         }
@@ -38,9 +39,8 @@ namespace Achievements {
             var achievement = Social.CreateAchievement();
             // Only the id and progress are reported; the completed flag is not sent.
             achievement.id = data.Id;
-            achievement.percentCompleted = data.Progress;
+            achievement.percentCompleted = data.Progress / data.CompleteProgress * 100;
             achievement.ReportProgress(callback);
-            callback.Invoke(false);
         }
         private void OnAuthenticate(bool result) {
             if(result)

@@ -74,9 +74,9 @@ namespace Scene
                                     SimpleSceneManager.Unload(loadingScreen.Scene.ToString());
                                 });
                             });
-                        });
 
-                        loadingScreen.AddProgress(SimpleSceneManager.GetLoadingAsyncOperation(scene));
+                            loadingScreen.AddProgress(SimpleSceneManager.GetLoadingAsyncOperation(scene));
+                        });
                     });
                 });
             }

@@ -53,22 +53,23 @@ namespace Scene
             {
                 if (callback.Key == scene.name)
                 {
-                    if (callback.Value != null)
-                    {
-                        callback.Value();
-                    }
                     doneScenes.Add(callback.Key);
                 }
             }
 
             // Removal happens after the loop because changing a Dictionary while enumerating it
-            // throws.
+            // throws. Each callback runs once its entry is gone, so it may request loads itself.
             if (doneScenes.Count > 0)
             {
                 foreach (var doneScene in doneScenes)
                 {
+                    var callback = _loadedSceneCallbacks[doneScene];
                     _loadedSceneCallbacks.Remove(doneScene);
                     _sceneProgrees.Remove(doneScene);
+                    if (callback != null)
+                    {
+                        callback();
+                    }
                 }
             }
         }
@@ -95,10 +96,6 @@ namespace Scene
             {
                 if (callback.Key == scene.name)
                 {
-                    if (callback.Value != null)
-                    {
-                        callback.Value();
-                    }
                     doneScenes.Add(callback.Key);
                 }
             }
@@ -107,8 +104,13 @@ namespace Scene
             {
                 foreach (var doneScene in doneScenes)
                 {
+                    var callback = _unloadedSceneCallbacks[doneScene];
                     _unloadedSceneCallbacks.Remove(doneScene);
                     _sceneProgrees.Remove(doneScene);
+                    if (callback != null)
+                    {
+                        callback();
+                    }
                 }
             }
         }

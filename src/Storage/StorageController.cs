@@ -13,14 +13,14 @@ namespace Storage
 
         public void Init()
         {
-            // Mobile players write to persistentDataPath; other platforms use streamingAssetsPath.
+            // Every player writes to persistentDataPath, the one folder it may always write to.
             if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
             {
                 _dataPath = Application.persistentDataPath;
             }
             else
             {
-                _dataPath = Application.streamingAssetsPath;
+                _dataPath = Application.persistentDataPath;
             }
 
             _dataPath = _dataPath + "/GameData";

@@ -48,6 +48,7 @@ namespace UI
                 _thisCanvasGroup.alpha = i;
                 yield return null;
             }
+            _thisCanvasGroup.alpha = 0;
 
             if (gameObject.activeSelf && _disableOnFadeOut)
             {
@@ -64,6 +65,7 @@ namespace UI
                 _thisCanvasGroup.alpha = i;
                 yield return null;
             }
+            _thisCanvasGroup.alpha = 1;
 
             if (callback != null) callback();
         }
