@@ -868,7 +868,8 @@ public class EnemyController : SceneSingelton<EnemyController>
     {
         if(Physics.Raycast(_rayPosition, transform.forward, out _raycast, _distanceForInteraction, _raycastMask))
         {
-			InvolveDoor door = _raycast.transform.GetComponent<InvolveDoor>() ?? _raycast.transform.GetComponentInParent<InvolveDoor>();
+			InvolveDoor door = _raycast.transform.GetComponent<InvolveDoor>();
+			if (door == null) door = _raycast.transform.GetComponentInParent<InvolveDoor>();
 			if (door != null)
             {
                 if (!door.IsOpened && door.HaveInvolvePermission && !door.HaveLock && !door.Jamed)

@@ -177,6 +177,7 @@ public class GameActions : SceneSingelton<GameActions>
     private void DisablePlayerControls()
     {
         _playerAnimator.enabled = true;
+        _playerController.DisableControls();
     }
 
     /// <summary>

@@ -28,6 +28,8 @@ public class Ghost : MonoBehaviour
     public void SetInMotion()
     {
         gameObject.SetActive(true);
+        // A fade-out and its pending Disable from the last stop must not reach this scene.
+        StopAllCoroutines();
         // Alpha is reset before the delay so the ghost stays invisible until the trigger fires.
         _alphaFadeing.SetAlpha(0f);
         StartCoroutine(Delay(_motionDelayTime, () => 

@@ -22,7 +22,7 @@ public class NumbericCodeGenerator : MonoBehaviour
         generatedCode = string.Empty;
         for(int i=0;i<numbersCount;i++)
         {
-            generatedCode += UnityEngine.Random.Range(0, 9).ToString();
+            generatedCode += UnityEngine.Random.Range(0, 10).ToString();
         }
     }
 }

@@ -128,7 +128,7 @@ public class PlayerRotate : MonoBehaviour {
 
         while (dot < 0.99f)
         {
-            dot = Vector3.Dot(transform.forward, camDir);
+            dot = Vector3.Dot(_camera.localRotation * Vector3.forward, cameraRotate * Vector3.forward);
             _camera.localRotation = Quaternion.Slerp(_camera.localRotation, cameraRotate, 4 * Time.deltaTime);
 
             yield return null;

@@ -53,7 +53,7 @@ public static class RemoveSpaceFromText
     {
         // The file name is the prefix plus up to the first five characters of the result.
         // File.Create overwrites a file of the same name.
-        using (FileStream fs = File.Create(Application.streamingAssetsPath + "/CorretedForEnum-" + text.Substring(0, Math.Min(5, text.Length))))
+        using (FileStream fs = File.Create(Application.streamingAssetsPath + "/CorretedForEnum-" + text.Substring(0, Math.Min(5, text.Length)).Replace("\n", string.Empty)))
         {
             Byte[] info = new UTF8Encoding(true).GetBytes(text);
             fs.Write(info, 0, info.Length);

@@ -25,6 +25,12 @@ public class SecondSightHelper : MonoBehaviour
         }
     }
 
+    private void OnDestroy()
+    {
+        if (_involve) _involve.OnInvolved -= UnOutline;
+        if (_pickUp) _pickUp.OnPickuped -= UnOutline;
+    }
+
     public void AddPointer(Pointer pointer)
     {
         _pointer = pointer;

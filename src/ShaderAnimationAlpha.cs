@@ -22,8 +22,8 @@ public class ShaderAnimationAlpha : MonoBehaviour
         disable = true;
         foreach (Renderer r in renderers)
         {
-            // Sets the property as a float even though Update writes it as a colour.
-            r.sharedMaterial.SetFloat(propertyName, 0f);
+            // Clears only the alpha, as Update writes it.
+            r.sharedMaterial.SetColor(propertyName, new Color(r.sharedMaterial.GetColor(propertyName).r, r.sharedMaterial.GetColor(propertyName).g, r.sharedMaterial.GetColor(propertyName).b, 0f));
         }
     }
     public void Enable()

@@ -74,7 +74,7 @@ public class Tarakan : MonoBehaviour, IPointerDownHandler
         _tarakan.SetTrigger("RUN");
         _movement.SetTrigger("RUN");
 
-        StartCoroutine(Delay(3, () => { RunDelay(); }));
+        StartCoroutine(Delay(3, () => { _isLive = false; _movement.speed = 0; RunDelay(); }));
     }
 
     private IEnumerator Delay(float time, System.Action callback)

@@ -133,6 +133,27 @@ public class ChapterTests : LevelTest
     }
 
     [Fact]
+    public void OnARepeatLaunchOfChapterTwoTheSearchStartsOnceWhetherThePlayerHidesBeforeOrAfterTheDelay()
+    {
+        Done("ChapterOne");
+        PlayerPrefs.SetString("Hidding message marker", "");
+        StartLevel();
+        WakeUp();
+        FrameLoop.Run(5.5f);
+        Assert.False(Level["JamSecondDoor"].GetComponent<InvolveDoor>().Jamed);
+        Interact("Bed");
+        InteractButton.onClick.Invoke();
+        NoErrors();
+
+        NewStart();
+        StartLevel();
+        WakeUp();
+        Interact("Bed");
+        FrameLoop.Run(5.5f);
+        NoErrors();
+    }
+
+    [Fact]
     public void ChapterThreeRunsFromTheCrowbarToItsSymbol()
     {
         Done("ChapterOne", "ChapterTwo");

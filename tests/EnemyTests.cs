@@ -202,7 +202,7 @@ public class EnemyTests : LevelTest
 
         ChapterRestart.onClick.Invoke();
         Assert.True(Logged("Reward show"));
-        for (int i = 0; i < 200 && !Loading.Continue.gameObject.activeSelf; i++) FrameLoop.Frame();
+        for (int i = 0; i < 200 && !(Loading.Continue && Loading.Continue.gameObject.activeSelf); i++) FrameLoop.Frame();
         Loading.Continue.onClick.Invoke();
         FrameLoop.Run(1f);
 

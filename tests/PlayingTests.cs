@@ -13,10 +13,15 @@ public class PlayingTests : LevelTest
     public void TheJoystickWalksAtTheDifficultysSpeedAndTheTouchpadLooksAtTheSensitivitysSpeed()
     {
         StartLevel();
+        var start = Level.Player.transform.position;
+        Move(0, 1);
+        FrameLoop.Run(0.5f);
+        Assert.Equal(start, Level.Player.transform.position);
+        Level.Joystick.OnPointerUp(null);
         WakeUp();
         Assert.Equal(5f, Get<float>(Rotate, "_rotationSpeed"));
 
-        var start = Level.Player.transform.position;
+        start = Level.Player.transform.position;
         Move(0, 1);
         FrameLoop.Run(1f);
         Assert.InRange(Vector3.Distance(start, Level.Player.transform.position), NormalGameComplexity.PlayerSpeed - 0.2f, NormalGameComplexity.PlayerSpeed + 0.2f);
@@ -32,6 +37,12 @@ public class PlayingTests : LevelTest
 
         Get<Slider>(Level.Options, "_sensitivityVolume").value = 0.8f;
         Assert.Equal(8f, Get<float>(Rotate, "_rotationSpeed"), 3);
+
+        var looked = false;
+        Level.Player.RotateVerticalTo(Level.Camera.transform.position + Level.Player.transform.forward + Vector3.up, () => looked = true);
+        FrameLoop.Run(2f);
+        Assert.True(looked);
+        Assert.InRange(Level.Camera.transform.localEulerAngles.x, 310f, 330f);
         NoErrors();
     }
 

@@ -60,8 +60,11 @@ public class ScareAndTutorialTests : LevelTest
         Assert.InRange(glow, 0.01f, 0.85f);
         Assert.InRange(Level["Pulse"].GetComponent<Renderer>().sharedMaterial.GetFloat("_Power"), 0.01f, 1f);
 
-        FrameLoop.Run(8f);
+        Level["Glow"].GetComponent<ShaderAnimationAlpha>().Disable();
+        Assert.Equal(0, Level["Glow"].GetComponent<Renderer>().sharedMaterial.GetColor("_OutlineColor").a);
+
         var roach = Level["Tarakan"].GetComponent<Tarakan>();
+        for (int i = 0; i < 1000 && Get<Animator>(roach, "_movement").speed == 0; i++) FrameLoop.Frame();
         Assert.True(Get<Animator>(roach, "_tarakan").GetBool("RUN"));
         roach.OnPointerDown(new UnityEngine.EventSystems.PointerEventData());
         Assert.True(Get<Animator>(roach, "_tarakan").GetBool("DIE"));

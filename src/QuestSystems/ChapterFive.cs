@@ -206,6 +206,7 @@ namespace QuestSystems
             {
                 _windowFall.gameObject.SetActive(true);
                 DeleteTaskText(_taskTexts[0]);
+                CheckOnGlassBreakeAndTrapPlaced();
                 CheckOnGlassBreakeAndGetGoldKey();
             });
 
@@ -255,8 +256,8 @@ namespace QuestSystems
                 CheckOnGlassBreakeAndGetGoldKey();
             });
 
-            // This subscribes again on every OnInvolve call, so RedKeyDoorOpened may run several
-            // times when the door opens.
+            // Subscribed at the first OnInvolve call; dropping it first keeps it to one handler.
+            _redKeyDoor.OnInvolved -= RedKeyDoorOpened;
             _redKeyDoor.OnInvolved += RedKeyDoorOpened;
 
             _statueLock.OnInvolve(involve, () =>

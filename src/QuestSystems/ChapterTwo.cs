@@ -64,7 +64,8 @@ namespace QuestSystems
 
         bool chapterIsStarted = false;
         /// <summary>
-        /// Makes sure the bad hiding spot starts the monster search only the first time it is used.
+        /// Set once the monster search has started, from the bad hiding spot or from the repeat
+        /// launch's delay, so that it starts only once.
         /// </summary>
         bool _hideInBad = false;
 
@@ -150,7 +151,8 @@ namespace QuestSystems
         IEnumerator InitializeEnemy()
         {
             yield return new WaitForSeconds(initializeInEnemyTime);
-            StartEnemySearch();
+            if (!_hideInBad) StartEnemySearch();
+            _hideInBad = true;
         }
 
         public override void Starting()
@@ -283,8 +285,8 @@ namespace QuestSystems
         void StartEnemySearch()
         {
 
-            // Also runs from InitializeEnemy. The hide zone is destroyed here, so its trigger
-            // events never fire again.
+            // Also runs from InitializeEnemy, but only once in all. The hide zone is destroyed here,
+            // so its trigger events never fire again.
             _jamSecondDoor.Wedge();
             SceneSingelton<EnemyController>.Instance.ChangeWayPoints(_getEnemyPoints(_enemyPointsWhenPlayerHide), true);
             SceneSingelton<EnemyController>.Instance.ChangeNoizeDetecting(true);

@@ -323,6 +323,7 @@ namespace QuestSystems
             else
             {
                 Debug.Log("All quests done!");
+                AnalyticsSystem.EndSessionTimeEvent(_currentQuest.ID + ": Complete");
                 GameDone();
             }
         }

@@ -144,7 +144,7 @@ namespace UnityEngine
         internal override string GetName() => owner != null ? owner.name : base.GetName();
         internal override void SetName(string value) { if (owner != null) owner.name = value; else base.SetName(value); }
 
-        public GameObject gameObject => owner;
+        public GameObject gameObject => destroyed ? throw new MissingReferenceException("The object of type " + GetType().Name + " has been destroyed but you are still trying to access it.") : owner;
         public Transform transform => owner?.transform;
         public string tag { get => owner.tag; set => owner.tag = value; }
 

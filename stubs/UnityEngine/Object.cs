@@ -95,4 +95,10 @@ namespace UnityEngine
 
         public DefaultExecutionOrder(int order) { this.order = order; }
     }
+
+    /// <summary>Thrown, as Unity does, when a destroyed component is still used.</summary>
+    public class MissingReferenceException : System.Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
+    }
 }
