@@ -62,30 +62,32 @@ public class ShopAndAdsTests : LevelTest
         Assert.False(ItemDataController.GetItemInfo(ItemId.SkinTwo).IsUse);
     }
 
+    private readonly List<string> _seen = new List<string>();
+    private readonly int _mainThread = Thread.CurrentThread.ManagedThreadId;
+
+    /// <summary>Notes what an ad callback reports, marking a call made off the main thread.</summary>
+    private void Note(string what) => _seen.Add(what + (Thread.CurrentThread.ManagedThreadId == _mainThread ? "" : " elsewhere"));
+
     [Fact]
     public void AdCallbacksReachTheCallerOnTheMainThreadInOrder()
     {
         StartMenu();
-        var thread = Thread.CurrentThread.ManagedThreadId;
-        var seen = new List<string>();
-        void Note(string what) => seen.Add(what + (Thread.CurrentThread.ManagedThreadId == thread ? "" : " elsewhere"));
-
         AdsSystem.Reward.Request(string.Empty, loaded => { Note("loaded " + loaded); AdsSystem.Reward.Show(); }, () => Note("shown"), () => Note("closed"), () => Note("watched"));
         FrameLoop.Frames(5);
-        Assert.Equal(new[] { "loaded True", "shown", "watched" }, seen);
+        Assert.Equal(new[] { "loaded True", "shown", "watched" }, _seen);
         Assert.True(AdsSystem.Reward.IsLoaded);
 
-        seen.Clear();
+        _seen.Clear();
         AdsSystem.Interstitial.Request(InterstitialIds.GameDoneID, loaded => { Note("loaded " + loaded); AdsSystem.Interstitial.Show(); }, () => Note("shown"), () => Note("closed"));
         FrameLoop.Frames(4);
-        Assert.Equal(new[] { "loaded True", "shown", "closed" }, seen);
+        Assert.Equal(new[] { "loaded True", "shown", "closed" }, _seen);
 
-        seen.Clear();
+        _seen.Clear();
         var banner = (AdMobBanner)FindAdSystem().Banner;
         banner.Request(string.Empty, BannerSize.SMART_BANNER, BannerPosition.BOTTOM, loaded => Note("banner " + loaded));
         FrameLoop.Frames(2);
         Assert.True(banner.IsLoaded);
-        Assert.Equal(new[] { "banner True" }, seen);
+        Assert.Equal(new[] { "banner True" }, _seen);
     }
 
     private static AdSystemFixed FindAdSystem() => UnityEngine.Object.FindObjectOfType<AdSystemFixed>();
@@ -103,10 +105,6 @@ public class ShopAndAdsTests : LevelTest
     public void AdEventsRaisedOnTheSdkThreadReachTheCallerOnTheMainThread()
     {
         StartMenu();
-        var thread = Thread.CurrentThread.ManagedThreadId;
-        var seen = new List<string>();
-        void Note(string what) => seen.Add(what + (Thread.CurrentThread.ManagedThreadId == thread ? "" : " elsewhere"));
-
         var interstitial = (AdMobInterstitial)AdsSystem.Interstitial;
         interstitial.Request(string.Empty, null, () => Note("shown"));
         RaiseOnSdkThread(Get<InterstitialAd>(interstitial, "interstitial"), "OnAdOpening");
@@ -116,7 +114,7 @@ public class ShopAndAdsTests : LevelTest
         RaiseOnSdkThread(view, "OnAdOpening");
         RaiseOnSdkThread(view, "OnAdClosed");
 
-        Assert.Equal(new[] { "shown", "banner shown", "banner hidden" }, seen);
+        Assert.Equal(new[] { "shown", "banner shown", "banner hidden" }, _seen);
     }
 
     [Fact]
@@ -132,16 +130,15 @@ public class ShopAndAdsTests : LevelTest
     {
         new GameObject("AdSystemFixed").AddComponent<AdSystemFixed>();
         var controller = new GameObject("AdMob").AddComponent<AdMobControllerFixed>();
-        var seen = new List<string>();
-        controller.Reward.Request(RewardIds.HintI, loaded => seen.Add("loaded " + loaded), () => seen.Add("shown"), () => seen.Add("closed"), () => seen.Add("watched"));
+        controller.Reward.Request(RewardIds.HintI, loaded => Note("loaded " + loaded), () => Note("shown"), () => Note("closed"), () => Note("watched"));
         FrameLoop.Frame();
-        Assert.Contains("loaded True", seen);
-        Assert.DoesNotContain("loaded False", seen);
+        Assert.Contains("loaded True", _seen);
+        Assert.DoesNotContain("loaded False", _seen);
 
-        seen.Clear();
+        _seen.Clear();
         RewardBasedVideoAd.Instance.Show();
         FrameLoop.Frames(4);
-        Assert.Equal(new[] { "shown", "watched" }, seen);
+        Assert.Equal(new[] { "shown", "watched" }, _seen);
     }
 
     [Fact]
