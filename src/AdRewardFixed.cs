@@ -161,7 +161,7 @@ public class AdRewardFixed
 
     private void RequestRewardBasedVideo()
     {
-        rewardVideo.LoadAd(_currentRequest, _defauldId.CurrentPlatformId);
+        rewardVideo.LoadAd(_currentRequest, _requestId);
     }
 
     private void ShowRewardBasedVideo()
