@@ -154,15 +154,8 @@ internal sealed class Level
 
     private EventTrigger Trigger(string name, TrackName track)
     {
-        var go = Child(_root, name);
-        go.transform.position = NextSpot();
-        go.layer = IgnoreRaycast;
-        var box = go.AddComponent<BoxCollider>();
-        box.size = new Vector3(2, 3, 2);
-        box.isTrigger = true;
-        var trigger = go.AddComponent<EventTrigger>();
+        var trigger = TriggerObject<EventTrigger>(name);
         Set(trigger, "_trackName", track);
-        Objects[name] = go;
         return trigger;
     }
 
