@@ -34,8 +34,8 @@ public class BuyNoAdsPopup : MonoBehaviour {
 
     public void Shown(GameQuality quality)
     {
-        var str = quality == GameQuality.Hard ? Localization.Instance.English ? "normal" : "нормальной" : quality == GameQuality.Insane ? Localization.Instance.English ? "hard" : "жуткой" : Localization.Instance.English ? "any" : "любой" ;
-        _text.text = Localization.Instance.English ? "Complete the game on " + str + " difficulty or purchase No Add." : "Пройди игру на " + str + " сложности или отключи рекламу.";
+        var difficulty = quality == GameQuality.Hard ? Localization.Instance.English ? "normal" : "нормальной" : quality == GameQuality.Insane ? Localization.Instance.English ? "hard" : "жуткой" : Localization.Instance.English ? "any" : "любой" ;
+        _text.text = Localization.Instance.English ? "Complete the game on " + difficulty + " difficulty or purchase No Add." : "Пройди игру на " + difficulty + " сложности или отключи рекламу.";
         gameObject.SetActive(true);
     }
 }

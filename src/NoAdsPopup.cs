@@ -29,7 +29,7 @@ public class NoAdsPopup : MonoBehaviour {
         gameObject.SetActive(false);
     }
 
-    public void Hide(string test)
+    public void Hide(string id)
     {
         gameObject.SetActive(false);
     }

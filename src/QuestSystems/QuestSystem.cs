@@ -396,7 +396,7 @@ namespace QuestSystems
             }
             else if (CurrentChapterNumber == 5)
             {
-                interstitialId = InterstitialIds.ChapterDoneVI;
+                interstitialId = InterstitialIds.ChapterDoneIV;
             }
 
             // The ad is shown and the task manager opened only when the request reports success.
