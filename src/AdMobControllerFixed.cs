@@ -24,16 +24,13 @@ public class AdMobControllerFixed : MonoBehaviour
     {
 	  Debug.Log("AdMobController thread is " + Thread.CurrentThread.ManagedThreadId);
 	  
-      AdRewardFixed reward = new AdRewardFixed();
-      Ads.AdMobInterstitial interstitial = new Ads.AdMobInterstitial();
-
-      Interstitial = interstitial;
-      Reward = reward;
-      reward.Start();
+      Interstitial = new Ads.AdMobInterstitial();
+      Reward = new AdRewardFixed();
+      Reward.Start();
 
       // An empty id makes the wrapper fall back to its own default unit id for the current
       // platform.
       Reward.Request(string.Empty);
-      interstitial.Request(string.Empty);
+      Interstitial.Request(string.Empty);
     }
 }

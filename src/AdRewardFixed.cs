@@ -55,10 +55,8 @@ public class AdRewardFixed
 
     private void RewardVideo_OnAdRewarded(object sender, Reward e)
     {
-        string type = e.Type;
-        double amount = e.Amount;
         MonoBehaviour.print("HandleRewardBasedVideoRewarded REWARDED event received for "
-                            + amount.ToString() + " " + type);
+                            + e.Amount + " " + e.Type);
         _watched = true;
     }
 

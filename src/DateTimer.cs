@@ -29,7 +29,7 @@ public class DateTimer : MonoBehaviour
             _timerTime = DateTime.Parse(timerString);
             TimeSpan dif = (_timerTime - DateTime.Now);
             // A deadline already passed while the game was closed ends the timer at once.
-            if (dif < new TimeSpan(0, 0, 0))
+            if (dif < TimeSpan.Zero)
             {
                 StopTimer();
             }
@@ -72,7 +72,7 @@ public class DateTimer : MonoBehaviour
         // Formats as hh:mm:ss; the first eight characters, like "23:59:58", drop the fraction.
         OnChangeTimerValue?.Invoke(dif.ToString().Substring(0, 8));
 
-        if (dif < new TimeSpan(0, 0, 0))
+        if (dif < TimeSpan.Zero)
         {
             TimerEnd = true;
             OnEndTimer?.Invoke();

@@ -26,13 +26,9 @@ namespace Ads
         {
             Debug.Log("Init disable ad");
 
-            IAdBunner banner = new AdDisableBanner();
-            IAdInterstitial interstitial = new AdDisableInterstitial();
-            IAdReward reward = new AdDisableReward();
-
-            Banner = banner;
-            Interstitial = interstitial;
-            Reward = reward;
+            Banner = new AdDisableBanner();
+            Interstitial = new AdDisableInterstitial();
+            Reward = new AdDisableReward();
         }
 		
 		public void DisableBannerAd()

@@ -119,8 +119,7 @@ namespace Ads
 		{
 			// This is a direct enum cast, so BannerPosition members must keep the same order and
 			// values as AdPosition.
-			var pos = (GoogleMobileAds.Api.AdPosition)position;
-			return pos;
+			return (GoogleMobileAds.Api.AdPosition)position;
 		}
 
 		private GoogleMobileAds.Api.AdSize GetBannerSize(BannerSize size)

@@ -42,18 +42,14 @@ namespace Ads
 
 			Debug.Log("AdMobController THREAD IS " + System.Threading.Thread.CurrentThread.ManagedThreadId);
 
-			IAdBunner banner = new AdMobBanner();
-			IAdInterstitial interstitial = new AdMobInterstitial();
+			Banner = new AdMobBanner();
+			Interstitial = new AdMobInterstitial();
 			// The reward object is a component because it has to get Awake to hook the SDK
 			// singleton's events.
-			IAdReward reward = gameObject.AddComponent<AdMobReward>();
-
-			Banner = banner;
-			Interstitial = interstitial;
-			Reward = reward;
+			Reward = gameObject.AddComponent<AdMobReward>();
 
 			Reward.Request();
-			interstitial.Request();
+			Interstitial.Request();
 		}
 
 		public void DisableBannerAd()

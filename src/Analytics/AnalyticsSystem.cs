@@ -102,7 +102,7 @@ namespace Analytics
             // Elapsed time is in minutes rounded to 2 decimals; for example, a start at 1.50 and
             // an end at 4.25 sends 2.75. Zero, including an event that was never started, sends
             // nothing.
-            if (timeMin != 0) _controller.Send(eventName, (double)timeMin);
+            if (timeMin != 0) _controller.Send(eventName, timeMin);
             RemoveFromEventTimer(eventName);
         }
 
