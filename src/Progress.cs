@@ -21,7 +21,7 @@ public class Progress : MonoBehaviour
     [SerializeField] private RestartChapterBtn _chapterOneBtn = null;
     [SerializeField] private QualitySelector _quality = null;
 
-    private ChapterNumber _loadChapter = 0;
+    private ChapterNumber _loadChapter = ChapterNumber.Continue;
 
     private bool _loadButtonsReady = false;
     private bool _videoLoaded = false;
@@ -156,9 +156,9 @@ public class Progress : MonoBehaviour
 
     private void Subscribe()
     {
-        foreach (RestartChapterBtn btns in _chapterBtns)
+        foreach (RestartChapterBtn btn in _chapterBtns)
         {
-            btns.OnUseBtnClick += WhatchAd;
+            btn.OnUseBtnClick += WhatchAd;
         }
 
         _loadButtonsReady = true;
@@ -166,9 +166,9 @@ public class Progress : MonoBehaviour
 
     private void UnSubscribe()
     {
-        foreach (RestartChapterBtn btns in _chapterBtns)
+        foreach (RestartChapterBtn btn in _chapterBtns)
         {
-            btns.OnUseBtnClick -= WhatchAd;
+            btn.OnUseBtnClick -= WhatchAd;
         }
     }
 
@@ -240,7 +240,7 @@ public class Progress : MonoBehaviour
         Debug.Log("Start from " + _loadChapter);
         SetToLoadingBtns();
         // _loadChapter holds the last chapter clicked; if the watched callback arrives without a
-        // click, chapter 0 is started.
+        // click, Continue is started.
         StartFromChapter(_loadChapter);
     }
 

@@ -8,7 +8,7 @@ public class QualityBtn : MonoBehaviour
 {
     public event Action<GameQuality> OnChangeQuality;
 
-    [SerializeField] private GameQuality _quality = 0;
+    [SerializeField] private GameQuality _quality = GameQuality.Normal;
 
     [SerializeField] private StateButton _stateButton = null;
 

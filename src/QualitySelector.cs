@@ -22,9 +22,9 @@ public class QualitySelector : MonoBehaviour
 
     private void OnDisable()
     {
-        foreach (QualityBtn btns in _btns)
+        foreach (QualityBtn btn in _btns)
         {
-            btns.OnChangeQuality -= OnChangeGameQuality;
+            btn.OnChangeQuality -= OnChangeGameQuality;
         }
     }
 

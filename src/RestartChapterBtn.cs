@@ -9,7 +9,7 @@ public class RestartChapterBtn : MonoBehaviour
 {
     public event Action<ChapterNumber> OnUseBtnClick;
 
-    [SerializeField] private ChapterNumber _chapter = 0;
+    [SerializeField] private ChapterNumber _chapter = ChapterNumber.Continue;
     [SerializeField] private StateButton _btn = null;
 
     public ChapterNumber Chapter
