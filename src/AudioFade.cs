@@ -10,8 +10,6 @@ public static class AudioFade
     /// </summary>
     public static IEnumerator FadeOut(AudioSource audioSource, float speed, Action callback = null)
     {
-        var startVolume = audioSource.volume;
-
         while (audioSource.volume > 0f)
         {
             audioSource.volume -= Time.deltaTime * speed;

@@ -34,10 +34,9 @@ public class IdFactory : MonoBehaviour
         {
             // 8 characters from 36 symbols give 36^8, about 2.8 trillion, strings.
             string chars = "ABCDEFGHIJKLMNOPQRSTUVWXYZ0123456789";
-            var random = _random;
             var result = new string(
                 Enumerable.Repeat(chars, 8)
-                          .Select(s => s[random.Next(s.Length)])
+                          .Select(s => s[_random.Next(s.Length)])
                           .ToArray());
 
             // Only a repeat of the immediately previous string is rejected. Older values can come

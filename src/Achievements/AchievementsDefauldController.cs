@@ -34,20 +34,17 @@ namespace Achievements {
         public void HideUI() => _achievementUI.Hide();
 
         public void ChangeCompletness(string id, double progress) {
-            var a = GetAchievement(id);
-            ChangeProgress(a,progress);
+            ChangeProgress(GetAchievement(id),progress);
         }
         public void SetCompleted(string id) {
             var a = GetAchievement(id);
             ChangeProgress(a,a.CompleteProgress);
         }
         public bool GetAchiementCompletness(string id) {
-            var a = GetAchievement(id);
-            return a.Completed;
+            return GetAchievement(id).Completed;
         }
         public double GetAchiementProgress(string id) {
-            var a = GetAchievement(id);
-            return a.Progress;
+            return GetAchievement(id).Progress;
         }
 
         /// <summary>

@@ -64,7 +64,7 @@ namespace UI
         /// </summary>
         public IEnumerator FadeOutCorutine(float speed, Action callback)
         {
-            float i = (float)_startColor.a / 255f;
+            float i = _startColor.a / 255f;
             while (i > 0)
             {
                 // Subtracting before writing means the loop's last write is at or below 0.
@@ -88,7 +88,7 @@ namespace UI
             float i = 0;
             // Stops at the captured alpha rather than 1. For example, a captured alpha of 128 is
             // about 0.5, which takes about 0.5 s at speed 1.
-            while (i < (float)_startColor.a / 255f)
+            while (i < _startColor.a / 255f)
             {
                 i += Time.unscaledDeltaTime * speed;
                 if(_fadeImage)
