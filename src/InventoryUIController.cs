@@ -138,11 +138,11 @@ public class InventoryUIController : MonoBehaviour
     {
         InventoryItem result = null;
 
-        foreach (var _item in _inventoryItems)
+        foreach (var inventoryItem in _inventoryItems)
         {
-            if (_item.Item == item)
+            if (inventoryItem.Item == item)
             {
-                result = _item;
+                result = inventoryItem;
                 break;
             }
         }

@@ -57,13 +57,13 @@ public class InvolveMainDoor : InvolveComponent
     {
          // The new lock is placed at the lock point matching the current count. Adding more locks
          // than there are points throws an index exception.
-         InvolveLock _lock = Instantiate(lockObj);
-        _lock.transform.SetParent(_lockPoints[_locks.Count]);
-        _lock.transform.localPosition = Vector3.zero;
-        _lock.transform.localScale = Vector3.one;
-        _lock.transform.localRotation = Quaternion.identity;
+         InvolveLock newLock = Instantiate(lockObj);
+        newLock.transform.SetParent(_lockPoints[_locks.Count]);
+        newLock.transform.localPosition = Vector3.zero;
+        newLock.transform.localScale = Vector3.one;
+        newLock.transform.localRotation = Quaternion.identity;
 
-         InvolveLock tempLock = _lock.GetComponent<InvolveLock>();
+         InvolveLock tempLock = newLock.GetComponent<InvolveLock>();
         // Init gives the lock a new identifier, overwriting the one from its own Awake; the value
         // returned is the one to pass to ActivateLock.
         tempLock.Init(item);

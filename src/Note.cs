@@ -30,7 +30,7 @@ public class Note : InvolveComponent {
     /// <summary>
     /// Ignores permission and noise, and raises no OnInvolved event.
     /// </summary>
-    public override void Involve(System.Boolean makeNoize=true, System.Action callback=null)
+    public override void Involve(bool makeNoize=true, System.Action callback=null)
     {
         onUse.Invoke();
         SceneSingelton<UIController>.Instance.ShowNote(text.ToString());

@@ -17,8 +17,8 @@ public class Pointer : MonoBehaviour
     private Canvas _canvas = null;
     private RectTransform _canvasRect = null;
 
-    private float wight = 0;
-    private float higth = 0;
+    private float width = 0;
+    private float height = 0;
 
     private bool _inited = false;
 
@@ -33,8 +33,8 @@ public class Pointer : MonoBehaviour
 
         // Canvas size is captured once at Init, so a later resolution or orientation change keeps
         // the old bounds.
-        wight = _canvasRect.rect.width;
-        higth = _canvasRect.rect.height;
+        width = _canvasRect.rect.width;
+        height = _canvasRect.rect.height;
         _inited = true;
     }
 
@@ -75,18 +75,18 @@ public class Pointer : MonoBehaviour
         float x = snapPos.x;
         float y = snapPos.y;
 
-        if (snapPos.x > wight)
+        if (snapPos.x > width)
         {
-            x = wight;
+            x = width;
         }
         else if (snapPos.x < 0)
         {
             x = 0;
         }
 
-        if (snapPos.y > higth)
+        if (snapPos.y > height)
         {
-            y = higth;
+            y = height;
         }
         else if (snapPos.y < 0)
         {

@@ -124,12 +124,12 @@ namespace QuestSystems
         public override void ResetUnitPositions()
         {
             // Index 0 of the default point list is the reset spot, so that list must not be empty.
-            SceneSingelton<EnemyController>.Instance.ChangePosition(_getEnemyPoints(_enemyDefauldPointParent)[0]);
+            SceneSingelton<EnemyController>.Instance.ChangePosition(GetEnemyPoints(_enemyDefauldPointParent)[0]);
         }
 
         public override void Starting()
         {
-            SceneSingelton<EnemyController>.Instance.ChangeWayPoints(_getEnemyPoints(_enemyDefauldPointParent), true);
+            SceneSingelton<EnemyController>.Instance.ChangeWayPoints(GetEnemyPoints(_enemyDefauldPointParent), true);
             if (!SceneSingelton<PlayerController>.Instance.PlayerFear.IsFearActivated)
                 SceneSingelton<PlayerController>.Instance.PlayerFear.StartCheckFear();
 
@@ -191,7 +191,7 @@ namespace QuestSystems
             {
                 _trapPoint.gameObject.SetActive(true);
                 // Holding the trap moves the enemy onto a separate patrol route.
-                SceneSingelton<EnemyController>.Instance.ChangeWayPoints(_getEnemyPoints(_enemyPointsWhenGetTrap), true);
+                SceneSingelton<EnemyController>.Instance.ChangeWayPoints(GetEnemyPoints(_enemyPointsWhenGetTrap), true);
                 DeleteTaskText(_taskTexts[4]);
                 AddTaskText(_taskTexts[6]);
                 SetFindObject(new List<GameObject> { _trapPoint.gameObject });
@@ -290,7 +290,7 @@ namespace QuestSystems
 
         private void RedKeyDoorOpened()
         {
-            SceneSingelton<EnemyController>.Instance.ChangeWayPoints(_getEnemyPoints(_enemyPointsWhenGelleryOpened), true);
+            SceneSingelton<EnemyController>.Instance.ChangeWayPoints(GetEnemyPoints(_enemyPointsWhenGelleryOpened), true);
             DeleteTaskText(_taskTexts[3]);
         }
 

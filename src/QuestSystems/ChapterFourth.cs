@@ -103,7 +103,7 @@ namespace QuestSystems
 
         public override void Starting()
         {
-            SceneSingelton<EnemyController>.Instance.ChangeWayPoints(_getEnemyPoints(_enemyDefauldPointParent), true);
+            SceneSingelton<EnemyController>.Instance.ChangeWayPoints(GetEnemyPoints(_enemyDefauldPointParent), true);
             if (!SceneSingelton<PlayerController>.Instance.PlayerFear.IsFearActivated)
                 SceneSingelton<PlayerController>.Instance.PlayerFear.StartCheckFear();
 
@@ -141,7 +141,7 @@ namespace QuestSystems
         /// Removes task 4 only when both the bucket and the nippers are held; both pick-ups call
         /// this, so either order works.
         /// </summary>
-        private void CheckBukedAndNepples()
+        private void CheckBucketAndNippers()
         {
             if (_bucket.PickUped && _nippers.PickUped)
             {
@@ -184,14 +184,14 @@ namespace QuestSystems
             _bucket.OnPickUp(pickUp, () =>
             {
                 SetFindObject(_keySilverDoor.KeyGameObject);
-                CheckBukedAndNepples();
+                CheckBucketAndNippers();
                 AddTaskText(_taskTexts[5]);
             });
 
             _nippers.OnPickUp(pickUp, () =>
             {
                 SetFindObject(_keySilverDoor.KeyGameObject);
-                CheckBukedAndNepples();
+                CheckBucketAndNippers();
             });
 
             _keySilverDoor.OnPickUp(pickUp, () =>

@@ -67,7 +67,7 @@ namespace QuestSystems
 
             _doorPadLockBronze.SceneInvolve.RemoveLock();
             _officeDoor.SceneInvolve.RemoveLock();
-            SceneSingelton<EnemyController>.Instance.ChangePosition(_getEnemyPoints(_enemyDefauldPointParent)[0]);
+            SceneSingelton<EnemyController>.Instance.ChangePosition(GetEnemyPoints(_enemyDefauldPointParent)[0]);
         }
         private IEnumerator Delay(float time, System.Action callback)
         {
@@ -84,13 +84,13 @@ namespace QuestSystems
             }
 
             SceneSingelton<EnemyController>.Instance.MuteVoice();
-            SceneSingelton<EnemyController>.Instance.ChangeWayPoints(_getEnemyPoints(_enemyDefauldPointParent), true);
+            SceneSingelton<EnemyController>.Instance.ChangeWayPoints(GetEnemyPoints(_enemyDefauldPointParent), true);
             bronzeSimbol.Activate();
             // After 14 seconds the enemy is put back at default point 0, whatever the player has
             // done in that time.
             StartCoroutine(Delay(14, () =>
             {
-                SceneSingelton<EnemyController>.Instance.ChangePosition(_getEnemyPoints(_enemyDefauldPointParent)[0]);
+                SceneSingelton<EnemyController>.Instance.ChangePosition(GetEnemyPoints(_enemyDefauldPointParent)[0]);
             }
             ));
             SceneSingelton<EnemyController>.Instance.ChangeNoizeDetecting(false);
@@ -145,8 +145,7 @@ namespace QuestSystems
             {
                 part.OnPickUp(pickUp, () =>
                 {
-                    // notePartPickedUp is never set true in the code shown, so task 3 is never
-                    // added here.
+                    // notePartPickedUp is never set true, so task 3 is never added here.
                     if (notePartPickedUp)
                         AddTaskText(_taskTexts[3]);
 

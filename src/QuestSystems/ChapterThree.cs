@@ -111,13 +111,13 @@ namespace QuestSystems
 
             // Index 0 requires the default point parent to have at least one child; with none,
             // this line throws.
-            SceneSingelton<EnemyController>.Instance.ChangePosition(_getEnemyPoints(_enemyDefauldPointParent)[0]);
+            SceneSingelton<EnemyController>.Instance.ChangePosition(GetEnemyPoints(_enemyDefauldPointParent)[0]);
         }
 
         public override void Starting()
         {
             // The second argument is passed as true every time routes change in these chapters.
-            SceneSingelton<EnemyController>.Instance.ChangeWayPoints(_getEnemyPoints(_enemyDefauldPointParent), true);
+            SceneSingelton<EnemyController>.Instance.ChangeWayPoints(GetEnemyPoints(_enemyDefauldPointParent), true);
             if (!SceneSingelton<PlayerController>.Instance.PlayerFear.IsFearActivated)
             {
                 SceneSingelton<PlayerController>.Instance.PlayerFear.StartCheckFear();
@@ -187,7 +187,7 @@ namespace QuestSystems
                 AddTaskText(_taskTexts[3]);
                 SetFindObject(_handLockDoor.SceneInvolve.Lock.gameObject);
                 CrossSceneSingelton<Achievements.AchievementsSystem>.Instance.SetCompleted(Achievements.AchievementID.MissingPart);
-                SceneSingelton<EnemyController>.Instance.ChangeWayPoints(_getEnemyPoints(_enemyPointsHandTake), true);
+                SceneSingelton<EnemyController>.Instance.ChangeWayPoints(GetEnemyPoints(_enemyPointsHandTake), true);
             });
             _chapterSymbol.OnPickUp(pickUp, () =>
             {

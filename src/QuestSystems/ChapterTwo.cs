@@ -141,7 +141,7 @@ namespace QuestSystems
             _keyMapGreenDoor.KeyGameObject.SetActive(false);
             Destroy(_removeMainDoorLock.PickUp.SceneObject);
 
-            SceneSingelton<EnemyController>.Instance.ChangePosition(_getEnemyPoints(_enemyDefauldPointParent)[0]);
+            SceneSingelton<EnemyController>.Instance.ChangePosition(GetEnemyPoints(_enemyDefauldPointParent)[0]);
         }
 
         /// <summary>
@@ -164,8 +164,8 @@ namespace QuestSystems
             // The monster is placed at the first default point before getting its route; noise
             // sensing stays off until the search begins.
             SceneSingelton<EnemyController>.Instance.Activate();
-            SceneSingelton<EnemyController>.Instance.ChangePosition(_getEnemyPoints(_enemyDefauldPointParent)[0]);
-            SceneSingelton<EnemyController>.Instance.ChangeWayPoints(_getEnemyPoints(_enemyDefauldPointParent), true);
+            SceneSingelton<EnemyController>.Instance.ChangePosition(GetEnemyPoints(_enemyDefauldPointParent)[0]);
+            SceneSingelton<EnemyController>.Instance.ChangeWayPoints(GetEnemyPoints(_enemyDefauldPointParent), true);
             SceneSingelton<EnemyController>.Instance.ChangeNoizeDetecting(false);
             if (SaveManagementHelper.IsPermanentVariableSet(HiddingMessageKey))
             {
@@ -245,7 +245,7 @@ namespace QuestSystems
                 // Picking up the gold key moves the monster to its gold-key route and points the
                 // hint at the main door lock.
                 SetFindObject(_removeMainDoorLock._mainDoor.CurrentLock.gameObject);
-                SceneSingelton<EnemyController>.Instance.ChangeWayPoints(_getEnemyPoints(_enemyPointsWhenGoldKeyPickUp), true);
+                SceneSingelton<EnemyController>.Instance.ChangeWayPoints(GetEnemyPoints(_enemyPointsWhenGoldKeyPickUp), true);
             });
         }
 
@@ -256,7 +256,7 @@ namespace QuestSystems
             {
                 DeleteTaskText(_taskTexts[1]);
                 AddTaskText(_taskTexts[2]);
-                SceneSingelton<EnemyController>.Instance.ChangeWayPoints(_getEnemyPoints(_enemyPointsWhenGreenDoorUnLocked), true);
+                SceneSingelton<EnemyController>.Instance.ChangeWayPoints(GetEnemyPoints(_enemyPointsWhenGreenDoorUnLocked), true);
                 SetFindObject(new List<GameObject>() { _keyCode1.SceneObject, _keyCode2.SceneObject });
 
                 // Adds the green key back to the UI list after it is used on its door.
@@ -288,7 +288,7 @@ namespace QuestSystems
             // Also runs from InitializeEnemy, but only once in all. The hide zone is destroyed here,
             // so its trigger events never fire again.
             _jamSecondDoor.Wedge();
-            SceneSingelton<EnemyController>.Instance.ChangeWayPoints(_getEnemyPoints(_enemyPointsWhenPlayerHide), true);
+            SceneSingelton<EnemyController>.Instance.ChangeWayPoints(GetEnemyPoints(_enemyPointsWhenPlayerHide), true);
             SceneSingelton<EnemyController>.Instance.ChangeNoizeDetecting(true);
             Destroy(_hideZone.gameObject);
         }

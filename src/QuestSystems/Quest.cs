@@ -58,7 +58,7 @@ namespace QuestSystems
         /// GetComponentsInChildren also returns the parent itself, so it is removed to leave only
         /// the patrol points. Nested children are included, in hierarchy order.
         /// </summary>
-        protected List<Transform> _getEnemyPoints(Transform parent)
+        protected List<Transform> GetEnemyPoints(Transform parent)
         {
             var arrayPoints = parent.GetComponentsInChildren<Transform>();
             var normalList = new List<Transform>(arrayPoints);
