@@ -747,8 +747,7 @@ public class EnemyController : SceneSingelton<EnemyController>
 
             if (_hit.collider.gameObject == _player.gameObject && _player.HidenObject == null)
             {
-                var targetDir = dirToPlayer;
-                var product = Vector3.Dot(transform.forward, targetDir.normalized);
+                var product = Vector3.Dot(transform.forward, dirToPlayer.normalized);
                 var angle = Mathf.Acos(product);
                 var degrees = angle * Mathf.Rad2Deg;
 

@@ -14,7 +14,6 @@ public class PickupCodeFetcher : MonoBehaviour
 
         // Same range rule as the note fetcher: start plus length must stay within the code.
         string stringToPaste = generator.GeneratedCode.Substring(startCharacter, length);
-        var pasteable = new LocalizatedText(stringToPaste, stringToPaste);
-        pickupToChange.AddItemDescriptionFiller(pasteable);
+        pickupToChange.AddItemDescriptionFiller(new LocalizatedText(stringToPaste, stringToPaste));
     }
 }

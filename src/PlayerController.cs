@@ -162,8 +162,8 @@ public class PlayerController : SceneSingelton<PlayerController>
     {
         _firstPersonController.enabled = false;
 
-        // KillOnFloor skips the death animation; FearStatue uses animation 1 and a slower eye
-        // close of 1.25 s instead of 0.25 s.
+        // KillOnFloor skips the death animation; FearStatue starts it after 1 s instead of at once,
+        // and closes the eyes after 1.25 s instead of 0.25 s.
         if (deathType != DeathType.KillOnFloor)
         {
             _playerAnimations.Death(deathType == DeathType.FearStatue ? 1 : 0);

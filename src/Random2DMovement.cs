@@ -29,7 +29,7 @@ public class Random2DMovement : MonoBehaviour
             _randomPoint = _startPoint + UnityEngine.Random.insideUnitCircle * _sizeMultiplayer + _offset;
         }
         // MoveTowards never overshoots. Going through Vector2 resets local z to 0.
-        transform.localPosition = Vector2.MoveTowards(transform.localPosition, new Vector3(_randomPoint.x, _randomPoint.y), _speed * Time.deltaTime);
+        transform.localPosition = Vector2.MoveTowards(transform.localPosition, _randomPoint, _speed * Time.deltaTime);
     }
     private void Update()
     {

@@ -7,8 +7,8 @@ using UnityEngine;
 /// </summary>
 public class ShaderAnimationAlpha : MonoBehaviour
 {
-    [SerializeField] private string propertyName = "_OutlineColor"; // 使用默认值
-    [SerializeField] private float[] floatValues = new float[] { 0f, 0.85f }; // 使用默认值
+    [SerializeField] private string propertyName = "_OutlineColor";
+    [SerializeField] private float[] floatValues = new float[] { 0f, 0.85f };
     [SerializeField] float time = 0.8f;
     List<Renderer> renderers = new List<Renderer>();
     int currentIndex;

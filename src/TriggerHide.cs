@@ -58,7 +58,7 @@ public class TriggerHide : MonoBehaviour {
         if (other.CompareTag(TrackName.Player.ToString()))
         {
             Play();
-        };
+        }
     }
 
     System.Collections.IEnumerator Delay(float time, System.Action callback)
