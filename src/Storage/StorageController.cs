@@ -14,14 +14,7 @@ namespace Storage
         public void Init()
         {
             // Every player writes to persistentDataPath, the one folder it may always write to.
-            if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
-            {
-                _dataPath = Application.persistentDataPath;
-            }
-            else
-            {
-                _dataPath = Application.persistentDataPath;
-            }
+            _dataPath = Application.persistentDataPath;
 
             _dataPath = _dataPath + "/GameData";
             if (!Directory.Exists(_dataPath))
